@@ -1,0 +1,6 @@
+using System;
+
+sealed class StatusHolder
+{
+    private static String status;
+}
