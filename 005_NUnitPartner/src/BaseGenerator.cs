@@ -302,7 +302,8 @@ namespace NUnitPartner
 			// The overload flag comes from a non-public IsOverloaded property on the runtime
 			// MethodInfo type, so it is read through reflection rather than a public member.
 			ExInfo = mi.GetType().GetProperty("IsOverloaded", BindingFlags.Instance | BindingFlags.NonPublic);
-			bool bIsOverloaded = (bool) ExInfo.GetValue(mi,null);
+			// Mono has no such property: there a method is overloaded when its class has more than one method of that name.
+			bool bIsOverloaded = ExInfo != null ? (bool) ExInfo.GetValue(mi,null) : aClass.GetMember(mi.Name, MemberTypes.Method, GenOptions.PUBLIC_METHODS_BINDING_FLAGS).Length > 1;
 
 			// Determine the method name
             string methName = mi.Name;
@@ -619,7 +620,8 @@ namespace NUnitPartner
 				// the returned text is empty.
 				if(options.OutputTarget == GenOptions.OutputTargets.otTextBox)
 				{
-					// add
+					// add; the first class's header flag is removed from buf below, the others' here
+					if (buf.Length > 0) sb.Remove(0, sb.ToString().IndexOf(FILE_HEADER_FLAG) + FILE_HEADER_FLAG.Length);
 					buf.Append(sb.ToString());
 					buf.Append(Environment.NewLine);
 				}
