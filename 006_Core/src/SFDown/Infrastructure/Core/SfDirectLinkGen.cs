@@ -19,19 +19,19 @@ namespace SFDown.Infrastructure.Core
             // trailing "/download" is dropped.
             var url = HttpUtility.UrlDecode(originalUrl);
             url = url.Replace("sourceforge.net/projects/", "sourceforge.net/project/");
-            url = url.Replace("/files/", "/");
+            url = new System.Text.RegularExpressions.Regex("/files/").Replace(url, "/", 1);
 
             // There is one link per mirror, in SfMirrors.Mirrors order. An empty mirror list gives
             // an empty result.
             foreach (var mirror in SfMirrors.Mirrors)
             {
                 // Replace Host with mirror
-                url = HttpUtility.UrlPathEncode(url.Replace(new Uri(url).Host, mirror));
+                var link = HttpUtility.UrlPathEncode(url.Replace(new Uri(url).Host, mirror));
 
-                if (url.EndsWith("/download"))
-                    url = url.Replace("/download", string.Empty);
+                if (link.EndsWith("/download"))
+                    link = link.Substring(0, link.Length - "/download".Length);
 
-                directLinks.Add(url);
+                directLinks.Add(link);
             }
 
             return directLinks;
