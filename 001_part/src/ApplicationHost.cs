@@ -889,6 +889,25 @@ public sealed class ApplicationHost : Form
         ConversionQueue.Add(stat.ToString());
     }
 
+
+    /// <summary>
+    /// An imported post is already stored and the setting says stop: the running import stops
+    /// at this post.
+    /// </summary>
+    public void ReportExisting(int position)
+    {
+        WorkQueue.StopAt(position);
+    }
+
+
+    /// <summary>
+    /// Called when InitializeDatabase is done: the blog list is loaded anew.
+    /// </summary>
+    public void OnDatabaseReady()
+    {
+        StartRefreshThread();
+    }
+
     #endregion
 
 
@@ -992,7 +1011,7 @@ public sealed class ApplicationHost : Form
     private void exportOpml()
     {
         OpmlExporter exporter = new OpmlExporter();
-        exporter.OutputPath = exportDialog.FileName;
+        exporter.OutputPath(exportDialog.FileName);
         exporter.ExportOpml();
     }
 
@@ -1005,7 +1024,7 @@ public sealed class ApplicationHost : Form
             {
                 string blogHash = item.Tag.ToString();
                 DocumentGenerator generator = new DocumentGenerator();
-                generator.Key = blogHash;
+                generator.Key(blogHash);
                 generator.Run(true);
             }
         }
@@ -1017,7 +1036,7 @@ public sealed class ApplicationHost : Form
         {
             string blogHash = tRegTreeView.SelectedItems[0].Tag.ToString();
             DocumentGenerator generator = new DocumentGenerator();
-            generator.Key = blogHash;
+            generator.Key(blogHash);
             generator.Run(true);
         }
     }
@@ -1378,7 +1397,7 @@ public sealed class ApplicationHost : Form
     private static void loadDetailColumns()
     {
         ImportJob job = new ImportJob();
-        job.ShowDetailColumns = true;
+        job.ShowDetailColumns(true);
         job.StartRefresh();
     }
 

@@ -50,4 +50,51 @@ public sealed class BufferedListView : System.Windows.Forms.ListView
     private delegate void RangeHandler(int start, int end);
     private delegate void ViewChangeHandler(View view);
     private delegate void ReloadHandler();
+
+    /// <summary>
+    /// Removes every item, column and group. Safe from any thread, as are the members below.
+    /// </summary>
+    public void ListViewClear()
+    {
+        if (InvokeRequired) { Invoke(new ClearHandler(ListViewClear)); return; }
+        Items.Clear();
+        Columns.Clear();
+        Groups.Clear();
+    }
+
+    /// <summary>
+    /// adds a column with its header text and width
+    /// </summary>
+    public void ListViewAddColumn(string text, int width)
+    {
+        if (InvokeRequired) { Invoke(new StatusUpdateHandler(ListViewAddColumn), text, width); return; }
+        Columns.Add(text, width);
+    }
+
+    public void ListViewAddGroup(ListViewGroup group)
+    {
+        if (InvokeRequired) { Invoke(new GroupHandler(ListViewAddGroup), group); return; }
+        Groups.Add(group);
+    }
+
+    public void ListViewAddItm(ListViewItem item)
+    {
+        if (InvokeRequired) { Invoke(new ItemHandler(ListViewAddItm), item); return; }
+        Items.Add(item);
+    }
+
+    /// <summary>
+    /// repaints the list
+    /// </summary>
+    public void ListViewUpdate()
+    {
+        if (InvokeRequired) { Invoke(new UpdateHandler(ListViewUpdate)); return; }
+        Update();
+    }
+
+    public void SetColumnWidth(int index, int width)
+    {
+        if (InvokeRequired) { Invoke(new RangeHandler(SetColumnWidth), index, width); return; }
+        Columns[index].Width = width;
+    }
 }

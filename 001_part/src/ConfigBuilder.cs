@@ -58,8 +58,8 @@ sealed class ConfigBuilder
                 // ArgumentNullException, so the method returns an empty string.
                 if (!strContent.Contains(item.Url)) //not any repeat
                 {
-                    string url = string.Format("http://" + item.Url + ".htm", item.Url);
-                    strContent += string.Format(@"<li><a href=""{0}"">{1}</a></li>", WebUtility.HtmlEncode(item.Title), WebUtility.HtmlEncode(url));
+                    string url = item.Url + ".htm";
+                    strContent += string.Format(@"<li><a href=""{0}"">{1}</a></li>", WebUtility.HtmlEncode(url), WebUtility.HtmlEncode(item.Title));
                 }
             }
             //

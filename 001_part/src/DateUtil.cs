@@ -161,6 +161,23 @@ public sealed class DateUtil
 
 
     /// <summary>
+    /// A post's address as the name its page is saved under: the path after the host without its
+    /// extension, with '_' for '/'. "http://a.blogspot.com/2009/11/post.html" gives "2009_11_post".
+    /// </summary>
+    public static string Format(string url)
+    {
+        Uri uri;
+        string path = Uri.TryCreate(url, UriKind.Absolute, out uri) ? uri.AbsolutePath : url;
+        path = path.Trim('/');
+        int dot = path.LastIndexOf('.');
+        if (dot > path.LastIndexOf('/'))
+        {
+            path = path.Substring(0, dot);
+        }
+        return path.Replace('/', '_');
+    }
+
+    /// <summary>
     /// move punction a the end of words
     /// </summary>
     /// <param name="word"></param>
@@ -181,7 +198,7 @@ public sealed class DateUtil
         if (char.IsWhiteSpace(tword[0]))
         {
             tword = tword.TrimStart();
-            startPunctuation = tword.Substring(0, word.Length - tword.Length);
+            startPunctuation = word.Substring(0, word.Length - tword.Length);
             word = tword;
         }
 

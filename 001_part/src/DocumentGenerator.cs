@@ -62,8 +62,8 @@ internal sealed class DocumentGenerator
     private void BuildReport()
     {
         ReportBuilder reportBuilder = new ReportBuilder();
-        reportBuilder.SetProjectKey(Key());
-        reportBuilder.Generate();
+        reportBuilder.OutputFolder(Key());
+        reportBuilder.GenerateFiles();
     }
 
     private void ProcessCompileCHM()
@@ -87,8 +87,8 @@ internal sealed class DocumentGenerator
             ConfigBuilder configBuilder = new ConfigBuilder();
             // The key must parse as an integer. Otherwise a FormatException is thrown, and this
             // page is logged and skipped.
-            configBuilder.SetProjectId(int.Parse(Key()));
-            string configText = configBuilder.Build();
+            configBuilder.Category(int.Parse(Key()));
+            string configText = configBuilder.BuildHtml();
             readFile = readFile.Replace(ResourceStrings.LookupString(-811620131), configText);
 
             File.WriteAllText(cachedCSSDir + ResourceStrings.LookupString(-811620127), FileUtil.TrimWhitespace(readFile), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
@@ -519,7 +519,7 @@ internal sealed class DocumentGenerator
             {
                 // The braces are doubled because formattedTitle is spliced into a format string.
                 // An unescaped { or } in a name would throw in the Format call below.
-                string formattedTitle = FileUtil.FormatTitle(ResourceStrings.LookupString(-811603389) + link.Name).Replace("{", "{{").Replace("}", "}}");
+                string formattedTitle = FileUtil.ComputeHash(ResourceStrings.LookupString(-811603389) + link.Name).Replace("{", "{{").Replace("}", "}}");
                 string title = string.Format(ResourceStrings.LookupString(-811616941) + formattedTitle + ResourceStrings.LookupString(-811616928), link.Name);
                 tableRows += string.Format(ResourceStrings.LookupString(-811621645), title, link.Position);
             }

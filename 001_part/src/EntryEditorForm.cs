@@ -14,6 +14,7 @@ public sealed partial class EntryEditorForm : System.Windows.Forms.Form
     private System.Windows.Forms.Label secondLabel;
     private int currentIndex;
     private bool isLoaded;
+    private string previousName = string.Empty;
 
     public EntryEditorForm()
     {
@@ -27,5 +28,64 @@ public sealed partial class EntryEditorForm : System.Windows.Forms.Form
             components.Dispose();
         }
         base.Dispose(disposing);
+    }
+
+    /// <summary>
+    /// true edits the entry given to SetEntryId, false adds a new one
+    /// </summary>
+    public void SetEditMode(bool edit)
+    {
+        isLoaded = edit;
+    }
+
+    public void SetEntryId(int id)
+    {
+        currentIndex = id;
+    }
+
+    /// <summary>
+    /// Offers the stored group names. In edit mode the fields show the entry's row in the main
+    /// list: its address column and its group.
+    /// </summary>
+    private void EntryEditorForm_Load(object sender, System.EventArgs e)
+    {
+        comboBox.Items.AddRange(SqliteStore.LoadAllNames().ToArray());
+        if (!isLoaded || ApplicationHost.Instance == null) { return; }
+        foreach (ListViewItem item in ApplicationHost.Instance.GetItemList().Items)
+        {
+            if (System.Convert.ToString(item.Tag) == currentIndex.ToString())
+            {
+                textBox.Text = item.SubItems.Count > 1 ? item.SubItems[1].Text : string.Empty;
+                previousName = item.Group != null ? item.Group.Name : string.Empty;
+                comboBox.Text = previousName;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Saves when every field is filled: a new entry is inserted; an edited one is updated, and
+    /// its items follow it when its name changed. The list is then loaded anew.
+    /// </summary>
+    private void button_Click(object sender, System.EventArgs e)
+    {
+        if (!validationProvider.Validate()) { return; }
+        string title = textBox.Text.Trim();
+        string name = comboBox.Text.Trim();
+        bool saved;
+        if (isLoaded)
+        {
+            saved = SqliteStore.UpdateEntry(currentIndex, title, name, string.Empty, 0);
+            if (saved && previousName != string.Empty && name != previousName)
+            {
+                saved = SqliteStore.ReplaceEntries(currentIndex, name, previousName);
+            }
+        }
+        else
+        {
+            saved = SqliteStore.InsertEntry(title, name, string.Empty, 0);
+        }
+        if (!saved) { return; }
+        if (ApplicationHost.Instance != null) { ApplicationHost.Instance.StartRefreshThread(); }
+        DialogResult = DialogResult.OK;
     }
 }

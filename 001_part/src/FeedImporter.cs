@@ -125,9 +125,9 @@ internal sealed class FeedImporter
                 {
                     Logger.Write(ResourceStrings.LookupString(-811615671) + existingTitle + ResourceStrings.LookupString(-811606548), Logger.LogLevel.Error);
                 }
-                if (SettingsStore.GetValue(ResourceStrings.LookupString(-811615049)).ToLower() == ResourceStrings.LookupString(-811600201) && ApplicationHost.Current != null)
+                if (SettingsStore.GetSetting(ResourceStrings.LookupString(-811615049)).ToLower() == ResourceStrings.LookupString(-811600201) && ApplicationHost.Instance != null)
                 {
-                    ApplicationHost.Current.ReportExisting(GetPosition());
+                    ApplicationHost.Instance.ReportExisting(GetPosition());
                 }
                 return true;
             }
@@ -136,8 +136,8 @@ internal sealed class FeedImporter
             {
                 Logger.Write(ResourceStrings.LookupString(-811616119) + GetUrl() + ResourceStrings.LookupString(-811600251) + title + ResourceStrings.LookupString(-811615641), Logger.LogLevel.Success);
                 ImportJob job = new ImportJob();
-                job.SetSilent(false);
-                job.Run();
+                job.ShowStatusColumn(true);
+                job.StartRefresh();
                 return true;
             }
         }

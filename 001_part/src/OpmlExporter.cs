@@ -108,9 +108,9 @@ sealed class OpmlExporter
             }
 
 
-            //if loop not executed
+            //the last category
             if (obj.outline != null
-                && opml.body.Count == 0 && obj.outline.Count > 0
+                && obj.outline.Count > 0
                 )
             {
                 opml.body.Add(obj);

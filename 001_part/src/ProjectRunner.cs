@@ -297,7 +297,7 @@ internal sealed class ProjectRunner
 
             foreach (DocumentGenerator.LinkEntry linksData in queryResultLinks)
             {
-                string LI2 = ResourceStrings.LookupString(-811603019) + FileUtil.FormatTitle(ResourceStrings.LookupString(-811603389) + linksData.Name) + ResourceStrings.LookupString(-811603573);
+                string LI2 = ResourceStrings.LookupString(-811603019) + FileUtil.ComputeHash(ResourceStrings.LookupString(-811603389) + linksData.Name) + ResourceStrings.LookupString(-811603573);
                 hhkFileData += String.Format(ResourceStrings.LookupString(-811607862), FileUtil.ToFileName(linksData.Name), LI2);
             }
 

@@ -69,9 +69,9 @@ internal sealed class SqliteStore
                 }
             }
             Logger.Write(ResourceStrings.LookupString(-811601778) + AppPaths.GetAppFileSizeText(), Logger.LogLevel.Info);
-            if (ApplicationHost.Current != null)
+            if (ApplicationHost.Instance != null)
             {
-                ApplicationHost.Current.OnDatabaseReady();
+                ApplicationHost.Instance.OnDatabaseReady();
             }
         }
         catch (Exception ex)

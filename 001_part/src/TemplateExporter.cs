@@ -65,17 +65,17 @@ internal sealed class TemplateExporter
                         link = string.Format(ResourceStrings.LookupString(-811616941) + FileUtil.ComputeHash(ResourceStrings.LookupString(-811603389) + link) + ResourceStrings.LookupString(-811616928), link);
                     }
 
-                    body = TextFormatter.FormatText(body, int.Parse(GetOutputName()));
+                    body = TextFormatter.ReplaceTerms(body, int.Parse(GetOutputName()));
                     body = TextRenderer.Render(body, GetOutputName());
 
                     int templateId = reader.GetValue(7) != DBNull.Value ? reader.GetInt32(7) : 0;
 
                     string templateText = string.Empty;
                     int templateIndex = 0;
-                    if (SettingsStore.GetValue(ResourceStrings.LookupString(-811614278)).ToLower() == ResourceStrings.LookupString(-811600201))
+                    if (SettingsStore.GetSetting(ResourceStrings.LookupString(-811614278)).ToLower() == ResourceStrings.LookupString(-811600201))
                     {
                         TemplateRepository.TemplateRecord record = TemplateRepository.GetTemplate(templateId);
-                        templateText = TextFormatter.FormatText(record.Content, int.Parse(GetOutputName()));
+                        templateText = TextFormatter.ReplaceTerms(record.Content, int.Parse(GetOutputName()));
                         templateIndex = record.Index;
                     }
 

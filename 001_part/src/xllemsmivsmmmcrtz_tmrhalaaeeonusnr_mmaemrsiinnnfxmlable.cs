@@ -113,7 +113,7 @@ sealed class ReportBuilder
             foreach (DocumentGenerator.LinkEntry item in lst)
             {
                 //
-                string fileName = "label" + FileUtil.SafeNamePath("_" + item.Name) + ".htm";
+                string fileName = "label" + FileUtil.ComputeHash("_" + item.Name) + ".htm";
                 // Parameters carry the label and blog id, so quotes in a label need no escaping.
                 string query = @"SELECT [PostUrl], [Title] FROM [usrPageCat] where [BlogId] = @blogId and [Label] = @label";
                 string strLinks = string.Empty;

@@ -1,0 +1,40 @@
+/// <summary>
+/// log levels, and Write for the callers that use the shorter name
+/// </summary>
+sealed partial class Logger
+{
+    /// <summary>
+    /// The first ten are the levels WriteLog shows on screen. Error, Information and Trace are other
+    /// spellings of ErorrCore, Infomartion and Tracker; the rest are written to file only.
+    /// </summary>
+    public enum LogLevel
+    {
+        Normal,
+        Infomartion,
+        ErorrCore,
+        Tracker,
+        Scheduler,
+        SchedulerForPostComment,
+        SchedulerForDbBackUp,
+        PostComment,
+        Comment,
+        HeaderSettings,
+        Error = ErorrCore,
+        Information = Infomartion,
+        Trace = Tracker,
+        Info,
+        Success,
+        Debug,
+        Progress,
+        Status,
+        Warning,
+    }
+
+    /// <summary>
+    /// write to log
+    /// </summary>
+    public static void Write(object content, Logger.LogLevel level)
+    {
+        WriteLog(content, level);
+    }
+}
