@@ -136,8 +136,8 @@ sealed class ConfigBuilder
         }
         finally
         {
-            if (dr != null) dr.Close();
-            if (cmd != null) cmd.Connection.Close();
+            if (dr != null) dr.Dispose();
+            if (cmd != null) cmd.Dispose();
         }
         // Holds whatever rows were read before any failure.
         return list;

@@ -129,8 +129,8 @@ sealed class ImportJob
         }
         finally
         {
-            if (dr != null) dr.Close();
-            if (cmd != null) cmd.Connection.Close();
+            if (dr != null) dr.Dispose();
+            if (cmd != null) cmd.Dispose();
         }
 
         return list;

@@ -4,8 +4,8 @@
 sealed partial class Logger
 {
     /// <summary>
-    /// The first ten are the levels WriteLog shows on screen. Error, Information and Trace are other
-    /// spellings of ErorrCore, Infomartion and Tracker; the rest are written to file only.
+    /// The first ten are the levels WriteLog shows on screen; the next six are written to file only.
+    /// Error, Information and Trace are other spellings of ErorrCore, Infomartion and Tracker.
     /// </summary>
     public enum LogLevel
     {
@@ -19,15 +19,15 @@ sealed partial class Logger
         PostComment,
         Comment,
         HeaderSettings,
-        Error = ErorrCore,
-        Information = Infomartion,
-        Trace = Tracker,
         Info,
         Success,
         Debug,
         Progress,
         Status,
         Warning,
+        Error = ErorrCore,
+        Information = Infomartion,
+        Trace = Tracker,
     }
 
     /// <summary>

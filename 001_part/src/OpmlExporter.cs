@@ -204,8 +204,8 @@ sealed class OpmlExporter
         }
         finally
         {
-            if (dr != null) dr.Close();
-            if (cmd != null) cmd.Connection.Close();
+            if (dr != null) dr.Dispose();
+            if (cmd != null) cmd.Dispose();
         }
 
         //

@@ -193,8 +193,8 @@ sealed class TextFormatter
         }
         finally
         {
-            if (dr != null) dr.Close();
-            if (cmd != null) cmd.Connection.Close();
+            if (dr != null) dr.Dispose();
+            if (cmd != null) cmd.Dispose();
         }
 
         // Stored even after a failed query, so an empty or partial list stays cached and is never

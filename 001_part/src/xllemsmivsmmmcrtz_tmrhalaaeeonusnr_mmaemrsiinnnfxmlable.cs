@@ -158,8 +158,8 @@ sealed class ReportBuilder
                 }
                 finally
                 {
-                    if (dr != null) dr.Close();
-                    if (cmd != null) cmd.Connection.Close();
+                    if (dr != null) dr.Dispose();
+                    if (cmd != null) cmd.Dispose();
                 }
 
                 //
