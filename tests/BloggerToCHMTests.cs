@@ -147,7 +147,7 @@ public class BloggerToCHMTests
     }
 
     [Fact]
-    public void LabelPagesGetTheirFolderStylesAndLinks()
+    public void LabelPagesMakeTheirFolderWithStyleAndScript()
     {
         // The labels come from a query in the hidden string table, so with its stand-in there are none
         // and only the folder with the files the pages link to is made; the failed query is logged.
