@@ -92,6 +92,15 @@ public sealed class BufferedListView : System.Windows.Forms.ListView
         Update();
     }
 
+    /// <summary>
+    /// shows the items as the given view, e.g. the details with their columns
+    /// </summary>
+    public void ListViewSetView(View view)
+    {
+        if (InvokeRequired) { Invoke(new ViewChangeHandler(ListViewSetView), view); return; }
+        View = view;
+    }
+
     public void SetColumnWidth(int index, int width)
     {
         if (InvokeRequired) { Invoke(new RangeHandler(SetColumnWidth), index, width); return; }

@@ -6,10 +6,12 @@ using System.Configuration;
 sealed class SettingsStore
 {
     /// <summary>
-    /// value of a setting, or an empty string when it is not set
+    /// Value of a setting, or an empty string when it is not set. Read from the .config file each
+    /// time, so a value saved in Options is seen at once (Mono's RefreshSection reloads nothing).
     /// </summary>
     public static string GetSetting(string key)
     {
-        return ConfigurationManager.AppSettings[key] ?? string.Empty;
+        KeyValueConfigurationElement setting = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[key];
+        return setting == null ? string.Empty : setting.Value;
     }
 }

@@ -18,10 +18,10 @@ sealed class UiHelper
     }
 
     /// <summary>
-    /// Fills the list with the columns and one item per row of the query: Tag is the key field,
-    /// each column shows its field ("-" where empty), and a row goes into the group whose name is
-    /// one of its values. Columns fit their content when autoSize is set or the setting named
-    /// propertyName is "true".
+    /// Shows the list as details and fills it with the columns and one item per row of the query:
+    /// Tag is the key field, each column shows its field ("-" where empty), and a row goes into the
+    /// group whose name is one of its values. Columns fit their content when autoSize is set or the
+    /// setting named propertyName is "true".
     /// </summary>
     public static void Populate(BufferedListView listView, string propertyName, List<ColumnInfo> columns, string keyField, string query, List<string> groupNames, bool autoSize)
     {
@@ -65,6 +65,7 @@ sealed class UiHelper
         }
 
         listView.ListViewClear();
+        listView.ListViewSetView(View.Details);
         foreach (ColumnInfo column in columns)
         {
             listView.ListViewAddColumn(column.Header, -2);
