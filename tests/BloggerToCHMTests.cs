@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data.SQLite;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Resources;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -14,8 +14,20 @@ using System.Xml.Linq;
 using Xunit;
 
 // BloggerToCHM's jobs on a database made from its shipped Schema.sql, where AppPaths points.
-public class BloggerToCHMTests
+public class BloggerToCHMTests : IClassFixture<BloggerToCHMTests.Window>
 {
+    // After this class's tests the window is disposed, which does not close it: other tests close
+    // the open forms they find, and closing this one would end the process.
+    public sealed class Window : IDisposable
+    {
+        public void Dispose()
+        {
+            if (ApplicationHost.Instance == null) return;
+            ApplicationHost.Instance.Dispose();
+            ApplicationHost.Instance = null;
+        }
+    }
+
     static string DbFile { get { return AppPaths.GetPrefixedAppDirectory().Substring("Data Source=".Length); } }
 
     static string AppDir { get { return Application.StartupPath; } }
@@ -54,16 +66,42 @@ public class BloggerToCHMTests
         Assert.True(done());
     }
 
-    // The main window. Its images (ApplicationHost.resources) do not ship yet, so its constructor
-    // stops at the first image; by then Instance, the two lists and the status bar exist.
+    // The main window, made and shown as Program.Main does; its Load and Shown start-up steps run
+    // until the list refresh has filled the status bar and the database step (its SQL hidden) is
+    // logged. Every test shares it; none closes it (ApplicationHost_FormClosed ends the process).
     static ApplicationHost Host()
     {
         if (ApplicationHost.Instance == null)
         {
-            try { new ApplicationHost(); }
-            catch (MissingManifestResourceException) { }
+            int errors = LogFile(true).Length;
+            new ApplicationHost().Show();
+            WaitFor(() => Field<ToolStripStatusLabel>(ApplicationHost.Instance, "toolStripStatusLabel1").Text != "WaitList: "
+                && LogFile(true).IndexOf("SqliteStore.InitializeDatabase", errors) > 0);
         }
         return ApplicationHost.Instance;
+    }
+
+    // Clicks the window's item while a timer hands the modal dialog it opens to answer, then closes it.
+    static void ClickAnswering(string item, Action<Form> answer)
+    {
+        Exception failure = null;
+        Form dialog = null;
+        using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 })
+        {
+            timer.Tick += delegate
+            {
+                dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Host() && f.Visible);
+                if (dialog == null) return;
+                timer.Stop();
+                try { answer(dialog); }
+                catch (Exception ex) { failure = ex; }
+                if (dialog.Visible) dialog.Close();
+            };
+            timer.Start();
+            Field<ToolStripItem>(Host(), item).PerformClick();
+        }
+        Assert.NotNull(dialog);
+        if (failure != null) throw failure;
     }
 
     static T Field<T>(object owner, string name)
@@ -110,6 +148,51 @@ public class BloggerToCHMTests
     const string Item = @"<item><guid isPermaLink=""false"">tag:blogger.com,1999:blog-12.post-345</guid><pubDate>Tue, 10 Nov 2009 12:00:00 +0000</pubDate>
 <category domain=""http://www.blogger.com/atom/ns#"">سفر</category><category>two</category><title>First post</title><atom:summary type=""text"">short</atom:summary>
 <link>http://a.example/2009/11/first.html</link><author>me@example.com</author></item>";
+
+    [Fact]
+    public void MainWindowOpensWithItsListsMenusToolbarAndStatusBar()
+    {
+        ApplicationHost host = Host();
+        Assert.True(host.Visible);
+        Assert.Equal(4, host.MainMenuStrip.Items.Count);
+        Assert.Equal(new[] { "Add &Blog", "&Options", "Load &Opml", "E&xit" },
+            ((ToolStripMenuItem)host.MainMenuStrip.Items[0]).DropDownItems.OfType<ToolStripMenuItem>().Select(i => i.Text));
+        Assert.Equal(13, Field<ToolStrip>(host, "mnuTool2").Items.OfType<ToolStripButton>().Count(b => b.Image != null));
+        // An image asked for under a hidden key is not in the resources, so the item has none.
+        Assert.Null(Field<ToolStripMenuItem>(host, "mnuText").Image);
+        ImageList images = Field<ImageList>(host, "tlmgList");
+        Assert.Equal(10, images.Images.Count);
+        Assert.Equal("male-reservation-edit2.png", images.Images.Keys[9]);
+
+        Assert.Equal(View.Details, host.GetItemList().View);
+        Assert.Equal(8, host.GetItemList().Columns.Count);
+        Assert.Same(images, host.GetLogList().SmallImageList);
+        Assert.Equal(2, Field<StatusStrip>(host, "tStatus").Items.Count);
+    }
+
+    [Fact]
+    public void OptionsSaveASettingThatIsReadBack()
+    {
+        string config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath;
+        string before = File.Exists(config) ? File.ReadAllText(config) : null;
+        string key = null, value = DateTime.Now.Ticks.ToString();
+        try
+        {
+            ClickAnswering("mnuOpt", dialog =>
+            {
+                DataGridView grid = dialog.Controls.OfType<DataGridView>().Single();
+                key = (string)grid.Rows[0].Cells[0].Value;
+                grid.Rows[0].Cells[2].Value = value;
+                dialog.AcceptButton.PerformClick();
+            });
+            Assert.Equal(value, SettingsStore.GetSetting(key));
+        }
+        finally
+        {
+            if (before == null) File.Delete(config);
+            else File.WriteAllText(config, before);
+        }
+    }
 
     [Fact]
     public void OpmlExportWritesEveryCategoryWithItsLinks()
@@ -226,9 +309,9 @@ public class BloggerToCHMTests
         ToolStripStatusLabel status = Field<ToolStripStatusLabel>(Host(), "listStatus");
         status.Text = string.Empty;
         int info = LogFile(false).Length;
-        ImportJob.RunMaintenance();
+        Field<ToolStripItem>(Host(), "mnuMaintenance").PerformClick();
+        WaitFor(() => LogFile(false).Substring(info).Contains("Maintenance done"));
         Assert.Contains("Maintenance started", LogFile(false).Substring(info));
-        Assert.Contains("Maintenance done", LogFile(false).Substring(info));
         Assert.Equal("sqlite_stat1", SqliteStore.QueryScalar("SELECT name FROM sqlite_master WHERE name = 'sqlite_stat1'"));
         WaitFor(() => status.Text != string.Empty);
         Assert.Equal(ImportJob.BuildRequestUrl(), status.Text);
@@ -345,29 +428,44 @@ public class BloggerToCHMTests
         Assert.Equal(new[] { 1, 0, 3 }, messages.Items.Cast<ListViewItem>().Select(i => i.ImageIndex));
         Assert.Equal(PersianDates.GetPersianToday() + "-", messages.Items[0].Text.Substring(0, 11));
         Assert.EndsWith("-went wrong", messages.Items[0].Text);
+
+        messages.Items[0].Selected = true;
+        Field<ToolStripItem>(Host(), "context3").PerformClick();
+        Assert.Equal(messages.Items[0].Text, Clipboard.GetText());
+        Field<ToolStripItem>(Host(), "mnuDelSelected").PerformClick();
+        Assert.Empty(messages.Items);
     }
 
     [Fact]
-    public void EntryEditorRefusesAnEmptyField()
+    public void EntryEditorFromTheWindowRefusesAnEmptyFieldAndEditsTheSelectedRow()
     {
         NewDatabase();
-        using (EntryEditorForm editor = new EntryEditorForm())
+        int errors = LogFile(true).Length;
+        ClickAnswering("mnuAddBlog", editor =>
         {
-            editor.SetEditMode(false);
-            editor.SetEntryId(0);
-            editor.Show();
-            Application.DoEvents();
-            TextBox address = editor.Controls[0].Controls.OfType<GroupBox>().Single().Controls.OfType<TextBox>().Single();
+            GroupBox fields = editor.Controls[0].Controls.OfType<GroupBox>().Single();
+            TextBox address = fields.Controls.OfType<TextBox>().Single();
             ErrorProvider validation = Field<ErrorProvider>(editor, "validationProvider");
 
             editor.AcceptButton.PerformClick();
             Assert.NotEqual(string.Empty, validation.GetError(address));
             Assert.Equal(DialogResult.None, editor.DialogResult);
 
+            // Filled, it is saved through SqliteStore, whose SQL is hidden: the failure is logged
+            // and the editor stays open.
             address.Text = "http://a.example";
+            fields.Controls.OfType<ComboBox>().Single().Text = "Group";
             editor.AcceptButton.PerformClick();
             Assert.Equal(string.Empty, validation.GetError(address));
-            editor.Close();
-        }
+            Assert.Equal(DialogResult.None, editor.DialogResult);
+            Assert.Contains("SqliteStore.AddName", LogFile(true).Substring(errors));
+        });
+
+        BufferedListView list = Host().GetItemList();
+        list.Items.Clear();
+        list.Items.Add(new ListViewItem(new[] { "5", "http://b.example", "-" }) { Tag = 5 });
+        list.Items[0].Selected = true;
+        ClickAnswering("mnuHighLighter", editor =>
+            Assert.Equal("http://b.example", editor.Controls[0].Controls.OfType<GroupBox>().Single().Controls.OfType<TextBox>().Single().Text));
     }
 }
