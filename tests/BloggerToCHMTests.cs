@@ -214,6 +214,11 @@ public class BloggerToCHMTests : IClassFixture<BloggerToCHMTests.Window>
         Assert.Equal("Three", (string)last.Attribute("title"));
         Assert.Equal("http://b.example/3.htm", (string)last.Attribute("xmlUrl"));
         Assert.Equal("link", (string)last.Attribute("type"));
+
+        // A failed load leaves the file as it was.
+        Exec("DROP TABLE usrPageCat");
+        exporter.ExportOpml();
+        Assert.Equal("B", (string)XDocument.Load(path + ".opml").Root.Element("body").Elements("outline").Last().Attribute("text"));
     }
 
     [Fact]
@@ -261,8 +266,9 @@ public class BloggerToCHMTests : IClassFixture<BloggerToCHMTests.Window>
         using (Server server = new Server(path => png, "image/png"))
         {
             string link = server.Address + "/img/a.png";
-            NewDatabase("INSERT INTO ImageLink ([ImageLinkId], [ImageLink], [PageId], [Completed]) VALUES (5, '" + link + "', 5, 0), (6, '" + server.Address + "/missing', 9, 0)");
-            ImportQueue.AddItems(new List<ImportQueue.QueuedItem> { new ImportQueue.QueuedItem { FilePath = "5", IsSelected = true } });
+            NewDatabase("INSERT INTO ImageLink ([ImageLinkId], [ImageLink], [PageId], [Completed]) VALUES (5, '" + link + "', 3, 0), (6, '" + server.Address + "/missing', 9, 0)",
+                "INSERT INTO ImageLink VALUES (7, 'https://B.example/Img.png', 4, 0, 0, 'data:b', 1, 1)");
+            ImportQueue.AddItems(new List<ImportQueue.QueuedItem> { new ImportQueue.QueuedItem { FilePath = "3", IsSelected = true } });
             ImportQueue.Process();
             WaitFor(() => SqliteStore.QueryScalar("SELECT [Completed] FROM [ImageLink] WHERE [ImageLinkId] = 5") == "1");
 
@@ -273,8 +279,9 @@ public class BloggerToCHMTests : IClassFixture<BloggerToCHMTests.Window>
             Assert.DoesNotContain("/missing", server.Requests);
 
             string html = "<p><img border=\"0\" src=\"" + link + "\" /></p>";
-            Assert.Equal("<p><img border=\"0\" src=\"" + data + "\"\" /></p>", TextFormatter.ReplaceTerms(html, 5));
+            Assert.Equal("<p><img border=\"0\" src=\"" + data + "\"\" /></p>", TextFormatter.ReplaceTerms(html, 3));
             Assert.Equal(html, TextFormatter.ReplaceTerms(html, 8));
+            Assert.Equal("<img src=\"data:b\"\">", TextFormatter.ReplaceTerms("<img src=\"https://B.example/Img.png\">", 4));
         }
     }
 

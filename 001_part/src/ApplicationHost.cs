@@ -1450,10 +1450,10 @@ public sealed class ApplicationHost : Form
         if (tRegTreeView.SelectedItems.Count > 0)
         {
             string blogHash = tRegTreeView.SelectedItems[0].Tag.ToString();
-            // The built path is used as a format string with blogHash as argument 0, so the
-            // appended part can name the file after the blog.
+            // The appended part is a format string with blogHash as argument 0, so it names the
+            // file after the blog; the folder is added after formatting.
             string folder = Path.GetDirectoryName(Application.ExecutablePath) + ResourceStrings.LookupString(-811603015) + blogHash;
-            string outputFile = string.Format(folder + ResourceStrings.LookupString(-811606375), blogHash);
+            string outputFile = folder + string.Format(ResourceStrings.LookupString(-811606375), blogHash);
             if (!File.Exists(outputFile))
             {
                 // A missing output file is only logged as a warning.

@@ -133,13 +133,14 @@ sealed class ConfigBuilder
         catch (Exception ex)
         {
             Logger.WriteLog(ex.ToString(), Logger.LogLevel.ErorrCore);
+            list.Clear();
         }
         finally
         {
             if (dr != null) dr.Dispose();
             if (cmd != null) cmd.Dispose();
         }
-        // Holds whatever rows were read before any failure.
+        // Empty after any failure, even when some rows were read.
         return list;
     }
 

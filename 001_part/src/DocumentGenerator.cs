@@ -437,11 +437,10 @@ internal sealed class DocumentGenerator
                 string month = record.Stamp.Substring(5, 2);
                 string link = string.Format(ResourceStrings.LookupString(-811622297), record.Title, record.Url);
 
-                // Grouping compares the month only. Two adjacent records with the same month in
-                // different years share one group.
-                if (lastMonth != month)
+                // A group is one month of one year.
+                if (lastMonth != year + month)
                 {
-                    lastMonth = month;
+                    lastMonth = year + month;
                     tableRows += string.Format(ResourceStrings.LookupString(-811622393), year, string.Empty, string.Empty);
                     tableRows += string.Format(ResourceStrings.LookupString(-811622393), string.Empty, PersianDates.GetPersianMonthName(int.Parse(month)), string.Empty);
                 }
@@ -480,9 +479,9 @@ internal sealed class DocumentGenerator
                 string month = entry.Stamp.Substring(5, 2);
                 string link = string.Format(ResourceStrings.LookupString(-811622297), entry.Title, entry.Url);
 
-                if (lastMonth != month)
+                if (lastMonth != year + month)
                 {
-                    lastMonth = month;
+                    lastMonth = year + month;
                     tableRows += string.Format(ResourceStrings.LookupString(-811621538), year, string.Empty, string.Empty, string.Empty);
                     tableRows += string.Format(ResourceStrings.LookupString(-811621425), string.Empty, PersianDates.GetPersianMonthName(int.Parse(month)), string.Empty, string.Empty);
                 }

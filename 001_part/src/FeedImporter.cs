@@ -85,7 +85,7 @@ internal sealed class FeedImporter
             string link = item.link;
             string description = item.description;
             string author = item.author;
-            string guid = item.guid.Value;
+            string guid = item.guid != null ? item.guid.Value : string.Empty;
 
             string[] guidParts = guid.Split('-');
             string fileName = string.Empty;

@@ -229,11 +229,12 @@ sealed class ImportJob
     {
         Logger.WriteLog("Maintenance started", Logger.LogLevel.Normal);
         // Runs in order: REINDEX, ANALYZE over the rebuilt indexes, VACUUM to rewrite the file,
-        // and the integrity check last.
+        // and the integrity check last, whose first finding is logged unless it is "ok".
         SqliteStore.ExecuteSql("REINDEX");
         SqliteStore.ExecuteSql("ANALYZE");
         SqliteStore.ExecuteSql("VACUUM");
-        SqliteStore.ExecuteSql("PRAGMA integrity_check");
+        string check = SqliteStore.QueryScalar("PRAGMA integrity_check");
+        if (check != "ok") { Logger.WriteLog("Integrity check: " + check, Logger.LogLevel.ErorrCore); }
         Logger.WriteLog("Maintenance done", Logger.LogLevel.Normal);
         // Needs ApplicationHost.Instance to be set. This method does not check it for null.
         ApplicationHost.Instance.StartSendThread();

@@ -47,13 +47,15 @@ sealed class OpmlExporter
 
             //
             opml opml = new opml();
-            // "r" gives the RFC 1123 date form used by OPML dateCreated.
-            opml.head = new opmlHead() { title = "Bloggertocxm file", dateCreated = DateTime.Now.ToString("r") };
+            // "r" gives the RFC 1123 date form used by OPML dateCreated; it labels the time GMT.
+            opml.head = new opmlHead() { title = "Bloggertocxm file", dateCreated = DateTime.UtcNow.ToString("r") };
             opml.version = "1.0";
 
             //
             //
             List<OpmlRow> lst = LoadOpmlRows();
+            // A failed load writes nothing, so the file keeps what it held.
+            if (lst == null) { return; }
 
             //category
             string strCatName = string.Empty;
@@ -151,7 +153,7 @@ sealed class OpmlExporter
                     from usrPageCat 
                     order by [Label] ,[PostUrl]
                     ";
-        // Null columns become empty strings, so no field of a row is ever null.
+        // Null columns become empty strings, so no field of a row is ever null. A failed load gives null.
         List<OpmlRow> list = new List<OpmlRow>();
         try
         {
@@ -201,6 +203,7 @@ sealed class OpmlExporter
         catch (Exception ex)
         {
             Logger.WriteLog(ex.ToString(), Logger.LogLevel.ErorrCore);
+            list = null;
         }
         finally
         {

@@ -130,7 +130,7 @@ internal sealed class ProjectRunner
             {
                 // Separate threads drain stdout and stderr so that neither pipe fills and blocks
                 // the compiler while WaitForExit is pending. This method's own loop reads stdout
-                // as well, so each stdout line reaches whichever reader gets it first.
+                // as well; both lock the reader, so each stdout line reaches whichever locks it first.
                 Thread t = new Thread(PrintStandardOutputStreamToDebugMessage);
                 t.Start();
                 t = new Thread(PrintStandardErrorStreamToDebugMessage);
@@ -139,9 +139,9 @@ internal sealed class ProjectRunner
                 System.IO.StreamReader myOutput = cv_Process.StandardOutput;
                 try
                 {
-                    while (!myOutput.EndOfStream)
+                    while (true)
                     {
-                        outLine = myOutput.ReadLine();
+                        lock (myOutput) { if (myOutput.EndOfStream) break; outLine = myOutput.ReadLine(); }
                         if (!string.IsNullOrEmpty(outLine))
                         {
                             Logger.Write(outLine, Logger.LogLevel.Trace);
@@ -179,9 +179,9 @@ internal sealed class ProjectRunner
                     Process.Start(blogLocation);
                 }
 
-                // Tag() is put into a {0} placeholder in the resource string. A brace inside
-                // blogLocation would be read as format syntax and throw a FormatException.
-                string chmFile = string.Format(blogLocation + ResourceStrings.LookupString(-811606375), Tag());
+                // Tag() is put into a {0} placeholder in the resource string; blogLocation is
+                // added after formatting, so a brace in it is kept as it is.
+                string chmFile = blogLocation + string.Format(ResourceStrings.LookupString(-811606375), Tag());
 
                 if (File.Exists(chmFile))
                 {
@@ -225,8 +225,8 @@ internal sealed class ProjectRunner
     }
 
     /// <summary>
-    /// Thread body for draining stdout, which logs each non-empty line at trace level. It competes
-    /// with the loop in CompileAndMakeCHM for the same reader.
+    /// Thread body for draining stdout, which logs each non-empty line at trace level. It shares
+    /// the reader with the loop in CompileAndMakeCHM, one read at a time under the reader's lock.
     /// </summary>
     private void PrintStandardOutputStreamToDebugMessage()
     {
@@ -236,9 +236,10 @@ internal sealed class ProjectRunner
                 return;
 
             System.IO.StreamReader myOutput = cv_Process.StandardOutput;
-            while (!myOutput.EndOfStream)
+            while (true)
             {
-                string outLine = myOutput.ReadLine();
+                string outLine;
+                lock (myOutput) { if (myOutput.EndOfStream) break; outLine = myOutput.ReadLine(); }
                 if (!string.IsNullOrEmpty(outLine))
                 {
                     Logger.Write(outLine, Logger.LogLevel.Trace);
@@ -367,9 +368,8 @@ internal sealed class ProjectRunner
                 string tmpYearGenerated = monthlyPostsData.Stamp.Substring(0, 4);
                 string tmpMonthGenerated = monthlyPostsData.Stamp.Substring(5, 2);
 
-                // Only a change of month is detected directly. The same month in two different
-                // years still differs from the last one unless two adjacent records share it.
-                if (lastGeneratedMonth != tmpMonthGenerated)
+                // A new group starts when the month or the year changes.
+                if (lastGeneratedMonth != tmpMonthGenerated || lastGeneratedYear != tmpYearGenerated)
                 {
                     lastGeneratedMonth = tmpMonthGenerated;
 

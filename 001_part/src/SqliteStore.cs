@@ -201,9 +201,8 @@ internal sealed class SqliteStore
             command = new SQLiteCommand(sql, connection);
             command.Connection.Open();
             reader = command.ExecuteReader();
-            if (reader != null)
+            if (reader != null && reader.Read())
             {
-                reader.Read();
                 for (int index = 0; index < reader.FieldCount; index++)
                 {
                     if (reader.GetValue(index) == DBNull.Value)

@@ -48,13 +48,13 @@ sealed class TextFormatter
 
 
             // Find returns a default TermEntry when no Id matches, so Term is null and the html
-            // comes back unchanged. Id is filled from the ImageLinkId column in LoadTerms.
+            // comes back unchanged. Id is filled from the PageId column in LoadTerms.
             if (string.IsNullOrEmpty(oTermEntry.Term))
             { return html; } //nothing find
 
 
             // TermEntry is a struct, so this lowercases a local copy and the cached list keeps its
-            // stored value. Lowercasing matches the keys, which ParseEntries also lowercases.
+            // stored value. Each key is lowercased only for the comparison below.
             oTermEntry.Term = oTermEntry.Term.ToLower().Trim();
 
             //find all image link
@@ -70,7 +70,7 @@ sealed class TextFormatter
                 string imgLink = item.Key;
 
                 //the link exists ?
-                if (imgLink.Contains(oTermEntry.Term))
+                if (imgLink.ToLower().Contains(oTermEntry.Term))
                 {
                     //look up the replacement
                     string url = @"SELECT [Base64] FROM [ImageLink] WHERE [ImageLink] = '" + imgLink.Replace("'", "''") + "'";
@@ -123,7 +123,7 @@ sealed class TextFormatter
 
                 //must has http://
                 Match match = regHrefValue.Match(m1);
-                oTermMatch.Key = match.Success ? match.Groups != null ? match.Groups[1].Value.ToLower() : string.Empty : string.Empty;
+                oTermMatch.Key = match.Success ? match.Groups != null ? match.Value : string.Empty : string.Empty;
 
                 //remove wxh
                 string newValue = TextFormatter.regHashTag.Replace(m1, string.Empty);
@@ -177,8 +177,8 @@ sealed class TextFormatter
 
                         // A null column leaves the default: Id 0 or Term null. Null Terms are
                         // skipped by ReplaceTerms.
-                        if (dr.GetValue(0) != DBNull.Value)
-                        { obj.Id = (int)dr.GetInt32(0); }
+                        if (dr.GetValue(2) != DBNull.Value)
+                        { obj.Id = (int)dr.GetInt32(2); }
                         if (dr.GetValue(1) != DBNull.Value)
                         { obj.Term = (string)dr.GetString(1); }
 
@@ -217,7 +217,7 @@ sealed class TextFormatter
 
     #region TermEntry
     /// <summary>
-    /// Id comes from ImageLinkId and Term from ImageLink.
+    /// Id comes from PageId and Term from ImageLink.
     /// </summary>
     public struct TermEntry
     {

@@ -23,6 +23,7 @@ namespace HotfileFixer
                     continue;
 
                 object url = rKeyUrl.GetValue("Url0");
+                rKeyUrl.Close();
 
                 if (url == null)
                     continue;
@@ -35,6 +36,7 @@ namespace HotfileFixer
                     urls.Add(new IdmModel { RegistryKey = path, OriginalUrl = url.ToString() });
                 }
             }
+            rKey.Close();
 
             return urls;
         }
@@ -54,8 +56,11 @@ namespace HotfileFixer
                 Console.WriteLine("Fixing {0} @ {1}", item.OriginalUrl, item.RegistryKey);
                 // Rebuilds Path from the first three URL segments, e.g. /dl/1/abc/file gives
                 // "/dl/1/abc/". Throws IndexOutOfRangeException when the URL has fewer than three.
-                rKey.SetValue("Path", @"/" + uri.Segments[1].Replace("/", String.Empty) + "/" + uri.Segments[2].Replace("/", String.Empty) + "/" + uri.Segments[3].Replace("/", String.Empty) + "/");
-                rKey.SetValue("Host", "hotfile.com");
+                using (rKey)
+                {
+                    rKey.SetValue("Path", @"/" + uri.Segments[1].Replace("/", String.Empty) + "/" + uri.Segments[2].Replace("/", String.Empty) + "/" + uri.Segments[3].Replace("/", String.Empty) + "/");
+                    rKey.SetValue("Host", "hotfile.com");
+                }
             }
         }
 
