@@ -13,6 +13,10 @@ namespace NUnitPartnerSample
         public string Name;
         public int Count;
         public bool Flag { get; set; }
+        public readonly int Id = 1;
+        public int Total { get { return Count; } }
+        [System.Runtime.CompilerServices.IndexerName("At")]
+        public string this[int i] { get { return Name; } set { } }
     }
 
     public class Calc
@@ -83,8 +87,9 @@ public class NUnitPartnerTests
     public void OverloadedMethodsAreNamedApartAndOthersKeepTheirName()
     {
         string text = ClassCases(new GenOptions());
-        Assert.Contains("void TestNUnitPartnerSample.Calc.Add1()", text);
-        Assert.Contains("void TestNUnitPartnerSample.Calc.Add2()", text);
+        // Test names are identifiers: no class-qualified name with dots.
+        Assert.Contains("void TestAdd1()", text);
+        Assert.Contains("void TestAdd2()", text);
         Assert.Contains("void TestStore()", text);
         // The shared instance starts again from no names on each fetch.
         Assert.Equal(text, ClassCases(new GenOptions()));
@@ -113,6 +118,10 @@ public class NUnitPartnerTests
         Assert.Contains("item.Name = \"Name\";", text);
         Assert.Contains("item.Count = 1;", text);
         Assert.Contains("item.Flag = true;", text);
+        // Read-only fields and properties and indexers are not assigned.
+        Assert.DoesNotContain("item.Id", text);
+        Assert.DoesNotContain("item.Total", text);
+        Assert.DoesNotContain("item.At", text);
 
         text = ClassCases(new GenOptions { bAssignValToObjParam = false });
         Assert.Contains("Item item = new Item();", text);

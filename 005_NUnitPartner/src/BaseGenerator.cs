@@ -104,13 +104,17 @@ namespace NUnitPartner
             // instantiate all obj type fields objects
             foreach (FieldInfo fi in aClass.GetFields(GenOptions.PUBLIC_MEMBERS_BINDING_FLAGS))
             {
-                states.Add(GenAssignStatement4ObjectMembers(p.Name, aClass, fi, options));
+                // read-only fields cannot be assigned
+                if (!fi.IsInitOnly)
+                    states.Add(GenAssignStatement4ObjectMembers(p.Name, aClass, fi, options));
             }
 
             // instantiate all obj type prpeties objects
             foreach (PropertyInfo pi in aClass.GetProperties(GenOptions.PUBLIC_MEMBERS_BINDING_FLAGS))
             {
-                states.Add(GenAssignStatement4ObjectMembers(p.Name, aClass, pi, options));
+                // only properties with a public setter and no index parameters can be assigned
+                if (pi.GetSetMethod() != null && pi.GetIndexParameters().Length == 0)
+                    states.Add(GenAssignStatement4ObjectMembers(p.Name, aClass, pi, options));
             }
 
             return states;
@@ -251,8 +255,8 @@ namespace NUnitPartner
             foreach (ParameterInfo p in arrParameterInfo)
             {
                 // Object parameters are built in two steps: the variable is created with a
-                // parameterless constructor, then each public field and property is assigned. The
-                // empty snippets only add blank lines around that block.
+                // parameterless constructor, then each writable public field and property is
+                // assigned. The empty snippets only add blank lines around that block.
                 if (options.bAssignValToObjParam && IsClass(p.ParameterType))
 				{
 					stas.Add(new CodeSnippetStatement(""));
@@ -319,14 +323,14 @@ namespace NUnitPartner
 
 				// The suffix is the current count of the whole m_Methods collection, not a
 				// per-method counter. For the first overload of Foo in N.C seen by a fresh
-				// generator, "N.C.Foo" is added (count 1) and methName becomes "N.C.Foo1", giving
-				// the test name "TestN.C.Foo1". A later overload then gets "N.C.Foo2" or higher,
-				// depending on what has been added since.
+				// generator, "N.C.Foo" is added (count 1), "N.C.Foo1" is recorded and methName
+				// becomes "Foo1", giving the test name "TestFoo1". A later overload then gets "Foo2"
+				// or higher, depending on what has been added since.
 				string NameKey2 = string.Format("{0}.{1}{2}", aClass.FullName, methName, m_Methods.Count.ToString());
 				if (!m_Methods.Contains(NameKey2))
 				{
 					m_Methods.Add(NameKey2);
-					methName = NameKey2;
+					methName = NameKey2.Substring(aClass.FullName.Length + 1);
 				}
 			}
 			if (bIsOverloaded && !m_Methods.Contains(NameKey))
