@@ -482,11 +482,16 @@ namespace NUnitPartner
 
             IndentedTextWriter sw = new IndentedTextWriter(tw, "    ");
 
-            codeGen.GenerateCodeFromCompileUnit(DoGetMethodTestCaseOfCompleteClass(aClass, mi, options), sw, new CodeGeneratorOptions());
-
-            // Closing the indented writer also closes the underlying writer, which flushes and
-            // releases the file in file mode.
-            sw.Close();
+            try
+            {
+                codeGen.GenerateCodeFromCompileUnit(DoGetMethodTestCaseOfCompleteClass(aClass, mi, options), sw, new CodeGeneratorOptions());
+            }
+            finally
+            {
+                // Closing the indented writer also closes the underlying writer, which flushes and
+                // releases the file in file mode, also when generation throws.
+                sw.Close();
+            }
 
 			if (sb.ToString().Length > 0)
 			{
@@ -560,9 +565,14 @@ namespace NUnitPartner
 
 			IndentedTextWriter sw = new IndentedTextWriter(tw, "    ");
 
-			codeGen.GenerateCodeFromCompileUnit(DoGetClassTestCases(aClass, options), sw, new CodeGeneratorOptions());
-
-			sw.Close();
+			try
+			{
+				codeGen.GenerateCodeFromCompileUnit(DoGetClassTestCases(aClass, options), sw, new CodeGeneratorOptions());
+			}
+			finally
+			{
+				sw.Close();
+			}
 
 			// remove the file header flags
 			if (sb.Length > 0)
@@ -616,21 +626,26 @@ namespace NUnitPartner
 
 				IndentedTextWriter sw = new IndentedTextWriter(tw, "    ");
 
-				// The header text is appended before sw is closed. For the text box, sb already
-				// holds the full output, because StringWriter writes straight into it.
-				codeGen.GenerateCodeFromCompileUnit(DoGetClassTestCases(aClass, options), sw, new CodeGeneratorOptions());
-
-				// In file mode each class goes to its own file and nothing is appended to buf, so
-				// the returned text is empty.
-				if(options.OutputTarget == GenOptions.OutputTargets.otTextBox)
+				try
 				{
-					// add; the first class's header flag is removed from buf below, the others' here
-					if (buf.Length > 0) sb.Remove(0, sb.ToString().IndexOf(FILE_HEADER_FLAG) + FILE_HEADER_FLAG.Length);
-					buf.Append(sb.ToString());
-					buf.Append(Environment.NewLine);
-				}
+					// The header text is appended before sw is closed. For the text box, sb already
+					// holds the full output, because StringWriter writes straight into it.
+					codeGen.GenerateCodeFromCompileUnit(DoGetClassTestCases(aClass, options), sw, new CodeGeneratorOptions());
 
-				sw.Close();
+					// In file mode each class goes to its own file and nothing is appended to buf, so
+					// the returned text is empty.
+					if(options.OutputTarget == GenOptions.OutputTargets.otTextBox)
+					{
+						// add; the first class's header flag is removed from buf below, the others' here
+						if (buf.Length > 0) sb.Remove(0, sb.ToString().IndexOf(FILE_HEADER_FLAG) + FILE_HEADER_FLAG.Length);
+						buf.Append(sb.ToString());
+						buf.Append(Environment.NewLine);
+					}
+				}
+				finally
+				{
+					sw.Close();
+				}
 			}
 
 			// remove the file header flags
