@@ -626,25 +626,25 @@ namespace NUnitPartner
 
 				IndentedTextWriter sw = new IndentedTextWriter(tw, "    ");
 
+				// For the text box, sb holds the full output, because StringWriter writes straight
+				// into it; sw is closed even when generation throws.
 				try
 				{
-					// The header text is appended before sw is closed. For the text box, sb already
-					// holds the full output, because StringWriter writes straight into it.
 					codeGen.GenerateCodeFromCompileUnit(DoGetClassTestCases(aClass, options), sw, new CodeGeneratorOptions());
-
-					// In file mode each class goes to its own file and nothing is appended to buf, so
-					// the returned text is empty.
-					if(options.OutputTarget == GenOptions.OutputTargets.otTextBox)
-					{
-						// add; the first class's header flag is removed from buf below, the others' here
-						if (buf.Length > 0) sb.Remove(0, sb.ToString().IndexOf(FILE_HEADER_FLAG) + FILE_HEADER_FLAG.Length);
-						buf.Append(sb.ToString());
-						buf.Append(Environment.NewLine);
-					}
 				}
 				finally
 				{
 					sw.Close();
+				}
+
+				// In file mode each class goes to its own file and nothing is appended to buf, so
+				// the returned text is empty.
+				if(options.OutputTarget == GenOptions.OutputTargets.otTextBox)
+				{
+					// add; the first class's header flag is removed from buf below, the others' here
+					if (buf.Length > 0) sb.Remove(0, sb.ToString().IndexOf(FILE_HEADER_FLAG) + FILE_HEADER_FLAG.Length);
+					buf.Append(sb.ToString());
+					buf.Append(Environment.NewLine);
 				}
 			}
 
