@@ -66,16 +66,14 @@ namespace HotfileFixer
 
         public static void FixIt()
         {
-            IdmModel item;
             List<IdmModel> items = findAllIdmSubKeys();
 
             // Null means the DownloadManager key is missing; both cases leave nothing to fix.
             if (items == null || items.Count == 0)
                 return;
 
-            foreach (IdmModel i in items)
+            foreach (IdmModel item in items)
             {
-                item = i;
                 writeFixedUrl(item);
             }
         }
