@@ -62,7 +62,7 @@ namespace SFDown.Infrastructure.Core
 
                 // Tasks go to a ParallelTasksQueue sized by Environment.ProcessorCount instead of
                 // the default scheduler.
-                var taskFactory = new ParallelTasksQueue(Environment.ProcessorCount);
+                var scheduler = new ParallelTasksQueue(Environment.ProcessorCount);
 
                 var tasks = new List<Task>();
                 foreach (SfProjectFile item in selectedItems)
@@ -71,11 +71,7 @@ namespace SFDown.Infrastructure.Core
                     // otherwise share one foreach variable and could all download the last item.
                     var localItem = item;
 
-                    Action taskAction = () => DownloadFile(localItem);
-
-                    Task task = Task.Factory.StartNew(taskAction, CancellationToken.None, TaskCreationOptions.None, taskFactory);
-
-                    tasks.Add(task);
+                    tasks.Add(Task.Factory.StartNew(() => DownloadFile(localItem), CancellationToken.None, TaskCreationOptions.None, scheduler));
                 }
 
                 // This blocks the caller until every task ends. IsEnabled is restored only after
