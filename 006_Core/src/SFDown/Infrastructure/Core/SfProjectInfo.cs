@@ -78,10 +78,8 @@ namespace SFDown.Infrastructure.Core
 
             string projectId = GetProjectId(html);
 
-            var rssLink = "http://sourceforge.net/api/file/index/project-id/"
-                          + projectId + "/mtime/desc/limit/50/rss";
-
-            return rssLink;
+            return "http://sourceforge.net/api/file/index/project-id/"
+                   + projectId + "/mtime/desc/limit/50/rss";
         }
 
     }
