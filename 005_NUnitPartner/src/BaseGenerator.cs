@@ -498,8 +498,7 @@ namespace NUnitPartner
 				// Everything up to and including the header flag is removed, which drops the
 				// comment marker that precedes the flag. The lines that follow are kept, starting
 				// with the line break after the flag.
-				int headerflagpos = sb.ToString().IndexOf(FILE_HEADER_FLAG) + FILE_HEADER_FLAG.Length;
-				sb.Remove(0, headerflagpos);
+				sb.Remove(0, sb.ToString().IndexOf(FILE_HEADER_FLAG) + FILE_HEADER_FLAG.Length);
 			}
 
 			return true;
