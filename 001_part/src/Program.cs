@@ -17,13 +17,13 @@ static class Program
     static void Main()
     {
         //catch all for show form
-        Application.ThreadException += new ThreadExceptionEventHandler(Main);
+        Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
         // Sends UI-thread exceptions to the ThreadException handler instead of the default dialog.
         // It must run before the first window is created, or it throws InvalidOperationException.
         Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
         // This handler only logs. An exception left unhandled on another thread still ends the
         // process afterwards.
-        AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(Main);
+        AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
 
         //other run
         Application.EnableVisualStyles();
@@ -35,15 +35,12 @@ static class Program
         
     }
 
-    /// <summary>
-    /// Their two-parameter signatures keep these overloads out of the entry-point choice.
-    /// </summary>
-    static void Main(object sender, UnhandledExceptionEventArgs e)
+    static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
     {
         Logger.WriteLog(e.ExceptionObject.ToString(), Logger.LogLevel.ErorrCore);
     }
 
-    static void Main(object sender, ThreadExceptionEventArgs e)
+    static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
     {
         Logger.WriteLog(e.Exception.ToString(), Logger.LogLevel.ErorrCore);
     }
