@@ -192,8 +192,8 @@ sealed partial class Logger
     /// write to log
     /// </summary>
     /// <param name="content">item</param>
-    /// <param name="ads">log level</param>
-    public static void WriteLog(object content, Logger.LogLevel ads)
+    /// <param name="level">log level</param>
+    public static void WriteLog(object content, Logger.LogLevel level)
     {
         // Every failure inside is swallowed, so logging from catch blocks never throws back to the
         // caller.
@@ -203,7 +203,7 @@ sealed partial class Logger
             //
             //
             //
-            switch (ads)
+            switch (level)
             {
                 // Each level maps to a fixed image index. A level not listed here skips the screen
                 // and is only written to file.
@@ -276,7 +276,7 @@ sealed partial class Logger
             string strFile;
             // ErorrCore goes to BloggerToCHM_ERORR.txt and every other level to
             // BloggerToCHM_USER_INFO.txt, both in the startup folder.
-            if (ads == Logger.LogLevel.ErorrCore)
+            if (level == Logger.LogLevel.ErorrCore)
             {
                 strFile = Application.StartupPath + @"\BloggerToCHM_ERORR.txt";
             }
@@ -300,13 +300,13 @@ sealed partial class Logger
             
             // Append creates the file when it is missing and only allows write access.
             FileStream file = new FileStream(strFile, FileMode.Append, FileAccess.Write);
-            StreamWriter oItem = new StreamWriter(file);
-            oItem.BaseStream.Seek(0, SeekOrigin.End);
-            oItem.Write(item);
-            oItem.Write(Environment.NewLine);
-            oItem.Flush();
+            StreamWriter writer = new StreamWriter(file);
+            writer.BaseStream.Seek(0, SeekOrigin.End);
+            writer.Write(item);
+            writer.Write(Environment.NewLine);
+            writer.Flush();
             // Closing the writer also closes the underlying FileStream.
-            oItem.Close();
+            writer.Close();
 
 
         }
