@@ -314,8 +314,6 @@ sealed class UiLogger
         WriteToLog(content, 6);
     }
 
-    #region Declare Variables
-
     /// <summary>
     /// write log
     /// </summary>
@@ -323,8 +321,7 @@ sealed class UiLogger
     /// <param name="logtype">logtype</param>
     private static void WriteToLog(string content , int logtype)
     {
-        String item = "",
-            strcontent = content;
+        String item = "";
         String[] line = new string[5];
 
         // The entry reads as Persian date, "-", 24-hour time, "-", text, with no spaces, e.g.
@@ -333,21 +330,19 @@ sealed class UiLogger
         line[1] = "-";
         line[2] = DateTime.Now.ToString("HH:mm");
         line[3] = "-";
-        line[4] = strcontent;
+        line[4] = content;
 
         //
         item = String.Concat(line);
         // logtype is the image index, which picks the row's icon from the list view's image list.
-        ListViewItem itemx = new ListViewItem(item, logtype);
+        ListViewItem listItem = new ListViewItem(item, logtype);
 
         // Without a form instance the entry is built and then dropped.
         if (ApplicationHost.Instance == null) { return; }
-        ApplicationHost.Instance.GetLogList().ListViewAddItm(itemx);
+        ApplicationHost.Instance.GetLogList().ListViewAddItm(listItem);
         ApplicationHost.Instance.GetLogList().ListViewUpdate();
 
     }
-
-    #endregion Declare Variables
 
 }
 
