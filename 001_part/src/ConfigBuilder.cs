@@ -112,7 +112,7 @@ sealed class ConfigBuilder
                         LinkRecord oLinkRecord = new LinkRecord();
                         
                         if (dr.GetValue(0) != DBNull.Value)
-                        { oLinkRecord.Title = (string)dr.GetString(0); }
+                        { oLinkRecord.Title = dr.GetString(0); }
 
                         if (dr.GetValue(1) != DBNull.Value)
                         {

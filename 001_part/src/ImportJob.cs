@@ -113,9 +113,9 @@ sealed class ImportJob
                         //
                         StatusRecord obj = new StatusRecord();
                         if (dr.GetValue(0) != DBNull.Value)
-                        { obj.RecordId = (int)dr.GetInt32(0); }
+                        { obj.RecordId = dr.GetInt32(0); }
                         if (dr.GetValue(1) != DBNull.Value)
-                        { obj.Total = (int)dr.GetInt32(1); }
+                        { obj.Total = dr.GetInt32(1); }
 
                         //
                         list.Add(obj);

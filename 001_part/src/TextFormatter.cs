@@ -178,9 +178,9 @@ sealed class TextFormatter
                         // A null column leaves the default: Id 0 or Term null. Null Terms are
                         // skipped by ReplaceTerms.
                         if (dr.GetValue(2) != DBNull.Value)
-                        { obj.Id = (int)dr.GetInt32(2); }
+                        { obj.Id = dr.GetInt32(2); }
                         if (dr.GetValue(1) != DBNull.Value)
-                        { obj.Term = (string)dr.GetString(1); }
+                        { obj.Term = dr.GetString(1); }
 
                         list.Add(obj);
                     }
