@@ -301,7 +301,7 @@ public sealed class ApplicationHost : Form
         mnuHighLighter2.Name = "mnuHighLighter2";
         mnuHighLighter2.Size = new System.Drawing.Size(128, 22);
         mnuHighLighter2.Text = "&Word Wrap";
-        mnuHighLighter2.Click += new System.EventHandler(this.mnuResetSel_Click);
+        mnuHighLighter2.Click += new System.EventHandler(this.deleteCheckedBlogs_Click);
         // 
         // toolStripMenuItem4
         // 
@@ -338,7 +338,7 @@ public sealed class ApplicationHost : Form
         mnuText.Name = "mnuText";
         mnuText.Size = new System.Drawing.Size(189, 22);
         mnuText.Text = "&Text";
-        mnuText.Click += new System.EventHandler(this.context3_Checked);
+        mnuText.Click += new System.EventHandler(this.convertCheckedBlogs_Click);
         // 
         // mnuModel
         // 
@@ -491,7 +491,7 @@ public sealed class ApplicationHost : Form
         toolStripButton3.Name = "toolStripButton3";
         toolStripButton3.Size = new System.Drawing.Size(23, 22);
         toolStripButton3.Text = "Add Blog";
-        toolStripButton3.Click += new System.EventHandler(this.btnHighLighter_Click);
+        toolStripButton3.Click += new System.EventHandler(this.btnEditBlog_Click);
         // 
         // toolStripButton1
         // 
@@ -501,7 +501,7 @@ public sealed class ApplicationHost : Form
         toolStripButton1.Name = "toolStripButton1";
         toolStripButton1.Size = new System.Drawing.Size(23, 22);
         toolStripButton1.Text = "Load Opml";
-        toolStripButton1.Click += new System.EventHandler(this.btnHighLighter2_Click);
+        toolStripButton1.Click += new System.EventHandler(this.btnDeleteCheckedBlogs_Click);
         // 
         // toolStripSeparator5
         // 
@@ -541,7 +541,7 @@ public sealed class ApplicationHost : Form
         toolStripButton7.Name = "toolStripButton7";
         toolStripButton7.Size = new System.Drawing.Size(23, 22);
         toolStripButton7.Text = "Waiting List";
-        toolStripButton7.Click += new System.EventHandler(this.tBtnModelOnWeb_Click);
+        toolStripButton7.Click += new System.EventHandler(this.btnWaitModel_Click);
         // 
         // toolStripButton10
         // 
@@ -551,7 +551,7 @@ public sealed class ApplicationHost : Form
         toolStripButton10.Name = "toolStripButton10";
         toolStripButton10.Size = new System.Drawing.Size(23, 22);
         toolStripButton10.Text = "Model";
-        toolStripButton10.Click += new System.EventHandler(this.tBtnModel_Click);
+        toolStripButton10.Click += new System.EventHandler(this.btnClearCheckedEntries_Click);
         // 
         // toolStripButton12
         // 
@@ -561,7 +561,7 @@ public sealed class ApplicationHost : Form
         toolStripButton12.Name = "toolStripButton12";
         toolStripButton12.Size = new System.Drawing.Size(23, 22);
         toolStripButton12.Text = "Text";
-        toolStripButton12.Click += new System.EventHandler(this.tBtnText_Click);
+        toolStripButton12.Click += new System.EventHandler(this.btnInitDatabase_Click);
         // 
         // toolStripSeparator3
         // 
@@ -626,7 +626,7 @@ public sealed class ApplicationHost : Form
         toolStripButton17.Name = "toolStripButton17";
         toolStripButton17.Size = new System.Drawing.Size(23, 22);
         toolStripButton17.Text = "User Guide";
-        toolStripButton17.Click += new System.EventHandler(this.btnOption_Click);
+        toolStripButton17.Click += new System.EventHandler(this.btnAbout_Click);
         // 
         // mnuRegTree
         // 
@@ -651,7 +651,7 @@ public sealed class ApplicationHost : Form
         mnuAddItem.Name = "mnuAddItem";
         mnuAddItem.Size = new System.Drawing.Size(177, 22);
         mnuAddItem.Text = "Add Blog";
-        mnuAddItem.Click += new System.EventHandler(this.context3_Click2);
+        mnuAddItem.Click += new System.EventHandler(this.convertSelectedBlog_Click);
         // 
         // toolPlus
         // 
@@ -918,9 +918,9 @@ public sealed class ApplicationHost : Form
     /// </summary>
     public void StartRefreshThread( )
     {
-        new Thread(new ThreadStart(init_PerformSearch)).Start( );
+        new Thread(new ThreadStart(refreshBlogList)).Start( );
     }
-    public void StartSendThread( )
+    public void StartStatusBarThread( )
     {
         new Thread(new ThreadStart(updateStatusBar)).Start( );
     }
@@ -941,7 +941,7 @@ public sealed class ApplicationHost : Form
     /// The toolbar handlers below forward to menu handlers with this form as sender, so toolbar and
     /// menu share one code path.
     /// </summary>
-    private void btnOption_Click(object sender, EventArgs e)
+    private void btnAbout_Click(object sender, EventArgs e)
     {
         this.mnuAbout_Click(this, EventArgs.Empty);
     }
@@ -951,29 +951,29 @@ public sealed class ApplicationHost : Form
         mnuAddBlog_Click(this, EventArgs.Empty);
     }
 
-    private void tBtnText_Click(object sender, EventArgs e)
+    private void btnInitDatabase_Click(object sender, EventArgs e)
     {
         mnuInitDatabase_Click(this, EventArgs.Empty);
     }
 
-    private void tBtnModelOnWeb_Click(object sender, EventArgs e)
+    private void btnWaitModel_Click(object sender, EventArgs e)
     {
         mnuWaitModel_Click(this, EventArgs.Empty);
     }
 
-    private void btnHighLighter2_Click(object sender, EventArgs e)
+    private void btnDeleteCheckedBlogs_Click(object sender, EventArgs e)
     {
-        mnuResetSel_Click(this, EventArgs.Empty);
+        deleteCheckedBlogs_Click(this, EventArgs.Empty);
     }
 
-    private void btnHighLighter_Click(object sender, EventArgs e)
+    private void btnEditBlog_Click(object sender, EventArgs e)
     {
         mnuHighLighter_Click(this, EventArgs.Empty);
     }
 
     private void btnConvertChecked_Click(object sender, EventArgs e)
     {
-        context3_Checked(this, EventArgs.Empty);
+        convertCheckedBlogs_Click(this, EventArgs.Empty);
     }
 
     private void btnStopAct_Click(object sender, EventArgs e)
@@ -1061,7 +1061,7 @@ public sealed class ApplicationHost : Form
         }
     }
 
-    private void mnuResetSel_Click(object sender, EventArgs e)
+    private void deleteCheckedBlogs_Click(object sender, EventArgs e)
     {
         if (tRegTreeView.Items.Count == 0)
         {
@@ -1147,7 +1147,7 @@ public sealed class ApplicationHost : Form
             string blogHash = tRegTreeView.SelectedItems[0].Tag.ToString();
             // int.Parse throws on a non-numeric Tag, unlike the TryParse used by deleteBlog and
             // clearEntries.
-            init_PerformSearch(true, int.Parse(blogHash));
+            openEntryEditor(true, int.Parse(blogHash));
         }
     }
 
@@ -1257,7 +1257,7 @@ public sealed class ApplicationHost : Form
     private void mnuAddBlog_Click(object sender, EventArgs e)
     {
         // Edit mode false with id 0 opens the editor for a new blog.
-        init_PerformSearch(false, 0);
+        openEntryEditor(false, 0);
     }
 
     private void mnuOpt_Click(object sender, EventArgs e)
@@ -1297,7 +1297,7 @@ public sealed class ApplicationHost : Form
     /// SqliteStore into the upper list and applies fixed widths. It then starts the detail-column
     /// load and the status-bar update on two more threads.
     /// </summary>
-    private void init_PerformSearch()
+    private void refreshBlogList()
     {
         BufferedListView listView = tRegTreeView;
         String propertyName = "listviewAutoSizeColumn";
@@ -1325,7 +1325,7 @@ public sealed class ApplicationHost : Form
         Logger.WriteLog(ResourceStrings.LookupString(-811616043) + AppPaths.GetAppFileSizeText(), Logger.LogLevel.Info);
 
         new Thread(loadDetailColumns).Start();
-        StartSendThread();
+        StartStatusBarThread();
     }
 
     private void mnuCheckAll_Click(object sender, EventArgs e)
@@ -1338,20 +1338,19 @@ public sealed class ApplicationHost : Form
 
     /// <summary>
     /// Opens the entry editor as a modal dialog. Add Blog calls it with false and 0; edit calls it
-    /// with true and the blog's numeric id. This static overload is separate from the parameterless
-    /// one, which reloads the list on its own thread.
+    /// with true and the blog's numeric id.
     /// </summary>
-    private static void init_PerformSearch(bool start, int blogID)
+    private static void openEntryEditor(bool editMode, int blogId)
     {
         using (var view = new EntryEditorForm())
         {
-            view.SetEditMode(start);
-            view.SetEntryId(blogID);
+            view.SetEditMode(editMode);
+            view.SetEntryId(blogId);
             view.ShowDialog();
         }
     }
 
-    private void context3_Click2(object sender, EventArgs e)
+    private void convertSelectedBlog_Click(object sender, EventArgs e)
     {
         if (tRegTreeView.SelectedItems.Count > 0)
         {
@@ -1363,7 +1362,7 @@ public sealed class ApplicationHost : Form
         }
     }
 
-    private void context3_Checked(object sender, EventArgs e)
+    private void convertCheckedBlogs_Click(object sender, EventArgs e)
     {
         List<String> hashIDs = new List<String>();
         foreach (ListViewItem item in tRegTreeView.Items)
@@ -1385,7 +1384,7 @@ public sealed class ApplicationHost : Form
         ConversionQueue.Stop();
     }
 
-    private void tBtnModel_Click(object sender, EventArgs e)
+    private void btnClearCheckedEntries_Click(object sender, EventArgs e)
     {
         clearCheckedEntries_Click(this, EventArgs.Empty);
     }
@@ -1483,7 +1482,7 @@ public sealed class ApplicationHost : Form
         GetItemList().BeginUpdate();
         foreach (ListViewItem x in GetItemList().Items)
         {
-            // SubItems[6] is the seventh column added in init_PerformSearch. Rows showing "-"
+            // SubItems[6] is the seventh column added in refreshBlogList. Rows showing "-"
             // there are removed from the view only; the database is not touched.
             if (x.SubItems[6].Text == "-")
             {
@@ -1498,7 +1497,7 @@ public sealed class ApplicationHost : Form
         GetItemList().BeginUpdate();
         foreach (ListViewItem x in GetItemList().Items)
         {
-            // SubItems[7] is the eighth column added in init_PerformSearch. Rows showing "-" there
+            // SubItems[7] is the eighth column added in refreshBlogList. Rows showing "-" there
             // are removed from the view only.
             if (x.SubItems[7].Text == "-")
             {

@@ -237,7 +237,7 @@ sealed class ImportJob
         if (check != "ok") { Logger.WriteLog("Integrity check: " + check, Logger.LogLevel.ErorrCore); }
         Logger.WriteLog("Maintenance done", Logger.LogLevel.Normal);
         // Needs ApplicationHost.Instance to be set. This method does not check it for null.
-        ApplicationHost.Instance.StartSendThread();
+        ApplicationHost.Instance.StartStatusBarThread();
     }
 
     private struct StatusRecord
