@@ -884,9 +884,9 @@ public sealed class ApplicationHost : Form
     /// <summary>
     /// Queued as its decimal string form.
     /// </summary>
-    public void LogNumber(int stat)
+    public void AddToConversionQueue(int blogId)
     {
-        ConversionQueue.Add(stat.ToString());
+        ConversionQueue.Add(blogId.ToString());
     }
 
 
@@ -1262,10 +1262,8 @@ public sealed class ApplicationHost : Form
 
     private void mnuOpt_Click(object sender, EventArgs e)
     {
-        using (var optn = new ConfigEditor())
+        using (var editor = new ConfigEditor())
         {
-            var optControl = optn;
-
             List<KeyValuePair<String, String>> optionList = new List<KeyValuePair<String, String>>();
 
             // Each pair is a setting key and the description ConfigEditor shows for it.
@@ -1285,8 +1283,8 @@ public sealed class ApplicationHost : Form
             optionList.Add(new KeyValuePair<String, String>(ResourceStrings.LookupString(-811601539), ResourceStrings.LookupString(-811614658)));
             optionList.Add(new KeyValuePair<String, String>(ResourceStrings.LookupString(-811601637), ResourceStrings.LookupString(-811614504)));
 
-            optControl.Descriptions = optionList;
-            optControl.ShowDialog((IWin32Window)this);
+            editor.Descriptions = optionList;
+            editor.ShowDialog(this);
         }
         // Drops the cached appSettings so later reads see the values saved in the editor.
         System.Configuration.ConfigurationManager.RefreshSection("appSettings");
