@@ -268,7 +268,7 @@ public class BloggerToCHMTests : IClassFixture<BloggerToCHMTests.Window>
             string link = server.Address + "/img/a.png";
             NewDatabase("INSERT INTO ImageLink ([ImageLinkId], [ImageLink], [PageId], [Completed]) VALUES (5, '" + link + "', 3, 0), (6, '" + server.Address + "/missing', 9, 0)",
                 "INSERT INTO ImageLink VALUES (7, 'https://B.example/Img.png', 4, 0, 0, 'data:b', 1, 1)");
-            ImportQueue.AddItems(new List<ImportQueue.QueuedItem> { new ImportQueue.QueuedItem { FilePath = "3", IsSelected = true } });
+            ImportQueue.AddItems(new List<ImportQueue.QueuedItem> { new ImportQueue.QueuedItem { PageId = "3", IsSelected = true } });
             ImportQueue.Process();
             WaitFor(() => SqliteStore.QueryScalar("SELECT [Completed] FROM [ImageLink] WHERE [ImageLinkId] = 5") == "1");
 

@@ -1404,12 +1404,12 @@ public sealed class ApplicationHost : Form
     /// </summary>
     static void queueBlogImport(string blogHash)
     {
-        List<String> filePath = new List<String>();
-        filePath.Add(blogHash);
-        WorkQueue.AddItems(filePath);
+        List<String> pageIds = new List<String>();
+        pageIds.Add(blogHash);
+        WorkQueue.AddItems(pageIds);
         WorkQueue.Process();
         List<ImportQueue.QueuedItem> newItem = new List<ImportQueue.QueuedItem>();
-        newItem.Add(new ImportQueue.QueuedItem { FilePath = blogHash, IsSelected = false });
+        newItem.Add(new ImportQueue.QueuedItem { PageId = blogHash, IsSelected = false });
         ImportQueue.AddItems(newItem);
         ImportQueue.Process();
     }
@@ -1511,7 +1511,7 @@ public sealed class ApplicationHost : Form
         {
             string blogHash = tRegTreeView.SelectedItems[0].Tag.ToString();
             List<ImportQueue.QueuedItem> newItem = new List<ImportQueue.QueuedItem>();
-            newItem.Add(new ImportQueue.QueuedItem { FilePath = blogHash, IsSelected = true });
+            newItem.Add(new ImportQueue.QueuedItem { PageId = blogHash, IsSelected = true });
             ImportQueue.AddItems(newItem);
             ImportQueue.Process();
         }

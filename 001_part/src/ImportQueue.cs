@@ -13,13 +13,13 @@ sealed class ImportQueue
     private static Thread worker = null;
     public struct QueuedItem
     {
-        public string FilePath;
+        public string PageId;
         public bool IsSelected;
     }
     private static List<QueuedItem> items;
 
     /// <summary>
-    /// Queues blogs (FilePath is the PageId) for the image step.
+    /// Queues blogs (by their PageId) for the image step.
     /// </summary>
     public static void AddItems(List<QueuedItem> newItems)
     {
@@ -80,7 +80,7 @@ sealed class ImportQueue
                 }
                 item = (QueuedItem)syncPending.Dequeue();
             }
-            DownloadImages(item.FilePath);
+            DownloadImages(item.PageId);
         }
     }
 
