@@ -12,8 +12,8 @@ public sealed partial class EntryEditorForm : System.Windows.Forms.Form
     private System.Windows.Forms.TextBox textBox;
     private System.Windows.Forms.Label firstLabel;
     private System.Windows.Forms.Label secondLabel;
-    private int currentIndex;
-    private bool isLoaded;
+    private int entryId;
+    private bool editMode;
     private string previousName = string.Empty;
 
     public EntryEditorForm()
@@ -35,12 +35,12 @@ public sealed partial class EntryEditorForm : System.Windows.Forms.Form
     /// </summary>
     public void SetEditMode(bool edit)
     {
-        isLoaded = edit;
+        editMode = edit;
     }
 
     public void SetEntryId(int id)
     {
-        currentIndex = id;
+        entryId = id;
     }
 
     /// <summary>
@@ -50,10 +50,10 @@ public sealed partial class EntryEditorForm : System.Windows.Forms.Form
     private void EntryEditorForm_Load(object sender, System.EventArgs e)
     {
         comboBox.Items.AddRange(SqliteStore.LoadAllNames().ToArray());
-        if (!isLoaded || ApplicationHost.Instance == null) { return; }
+        if (!editMode || ApplicationHost.Instance == null) { return; }
         foreach (ListViewItem item in ApplicationHost.Instance.GetItemList().Items)
         {
-            if (System.Convert.ToString(item.Tag) == currentIndex.ToString())
+            if (System.Convert.ToString(item.Tag) == entryId.ToString())
             {
                 textBox.Text = item.SubItems.Count > 1 ? item.SubItems[1].Text : string.Empty;
                 previousName = item.Group != null ? item.Group.Name : string.Empty;
@@ -72,12 +72,12 @@ public sealed partial class EntryEditorForm : System.Windows.Forms.Form
         string title = textBox.Text.Trim();
         string name = comboBox.Text.Trim();
         bool saved;
-        if (isLoaded)
+        if (editMode)
         {
-            saved = SqliteStore.UpdateEntry(currentIndex, title, name, string.Empty, 0);
+            saved = SqliteStore.UpdateEntry(entryId, title, name, string.Empty, 0);
             if (saved && previousName != string.Empty && name != previousName)
             {
-                saved = SqliteStore.ReplaceEntries(currentIndex, name, previousName);
+                saved = SqliteStore.ReplaceEntries(entryId, name, previousName);
             }
         }
         else
