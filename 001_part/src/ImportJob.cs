@@ -12,18 +12,18 @@ using System.Windows.Forms;
 sealed class ImportJob
 {
     /// <summary>
-    /// running switches on the comment count column (sub-item 2). utilRunning switches on sub-items
-    /// 4 to 7.
+    /// statusColumnShown switches on the comment count column (sub-item 2). detailColumnsShown
+    /// switches on sub-items 4 to 7.
     /// </summary>
-    bool running,
-        utilRunning;
+    bool statusColumnShown,
+        detailColumnsShown;
 
     /// <summary>
     /// show status column
     /// </summary>
     public bool ShowStatusColumn()
     {
-        return running;
+        return statusColumnShown;
     }
 
     /// <summary>
@@ -31,7 +31,7 @@ sealed class ImportJob
     /// </summary>
     public void ShowStatusColumn(bool value)
     {
-        running = value;
+        statusColumnShown = value;
     }
 
     /// <summary>
@@ -39,7 +39,7 @@ sealed class ImportJob
     /// </summary>
     public bool ShowDetailColumns()
     {
-        return utilRunning;
+        return detailColumnsShown;
     }
 
     /// <summary>
@@ -47,7 +47,7 @@ sealed class ImportJob
     /// </summary>
     public void ShowDetailColumns(bool value)
     {
-        utilRunning = value;
+        detailColumnsShown = value;
     }
 
     /// <summary>
@@ -59,8 +59,7 @@ sealed class ImportJob
 
         // The thread only posts UpdateStatisticsUrlView to the form and then ends, so the queries
         // run on the UI thread.
-        ThreadStart ts = new ThreadStart(UpdateStatisticsUrlThread);
-        new Thread(ts).Start();
+        new Thread(UpdateStatisticsUrlThread).Start();
     }
 
     /// <summary>
@@ -68,14 +67,12 @@ sealed class ImportJob
     /// </summary>
     void UpdateStatisticsUrlThread()
     {
-        MethodInvoker mi = new MethodInvoker(UpdateStatisticsUrlView);
-
         //
         //
         if (ApplicationHost.Instance != null)
         {
             // BeginInvoke needs the form's window handle to have been created.
-            ApplicationHost.Instance.BeginInvoke(mi);
+            ApplicationHost.Instance.BeginInvoke(new MethodInvoker(UpdateStatisticsUrlView));
         }
     }
 
@@ -153,15 +150,15 @@ sealed class ImportJob
                 // A page with no PageCommentFound rows gets a default record, so its column shows
                 // 0.
                 StatusRecord obj = list.Find(delegate(StatusRecord sel) { return sel.RecordId == siteId; });
-                // The list view needs at least 4 sub-items, and 8 when utilRunning is set, or an
-                // index exception stops the update.
+                // The list view needs at least 4 sub-items, and 8 when detailColumnsShown is set, or
+                // an index exception stops the update.
                 item.SubItems[3].Text = obj.Total.ToString();
 
-                if (running)
+                if (statusColumnShown)
                 {
                     item.SubItems[2].Text = SqliteStore.QueryScalar(@"SELECT count(1) FROM [Comment] where  [PageId] = " + siteId);
                 }
-                if (utilRunning)
+                if (detailColumnsShown)
                 {
                     // Column 4 sums only rows with Completed = 1. Column 5 sums all rows of the
                     // page.
