@@ -226,11 +226,11 @@ public class BloggerToCHMTests : IClassFixture<BloggerToCHMTests.Window>
     {
         NewDatabase("INSERT INTO BlogLinkMap VALUES (7, '08/08/2009', 'A.example/post'), (7, 'Two', 'https://b.example/x'), (7, 'Again', 'a.example/post'), (8, 'Other', 'c.example')");
         ConfigBuilder builder = new ConfigBuilder();
-        builder.Category(7);
+        builder.BlogId(7);
         Assert.Equal(@"<ul id=""ArchiveList""><li id=""ArchiveListList""><ul id=""ArchiveListList"">"
             + @"<li><a href=""http://a.example/post.htm"">08/08/2009</a></li><li><a href=""https://b.example/x.htm"">Two</a></li></ul></li></ul>", builder.BuildHtml());
 
-        builder.Category(9);
+        builder.BlogId(9);
         Assert.Equal(string.Empty, builder.BuildHtml());
     }
 

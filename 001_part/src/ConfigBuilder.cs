@@ -18,17 +18,17 @@ sealed class ConfigBuilder
     /// </summary>
     private int blogId;
     /// <summary>
-    /// get category
+    /// get blog id
     /// </summary>
-    public int Category()
+    public int BlogId()
     {
         return blogId;
     }
 
     /// <summary>
-    /// set category
+    /// set blog id
     /// </summary>
-    public void Category(int value)
+    public void BlogId(int value)
     {
         blogId = value;
     }
@@ -90,7 +90,7 @@ sealed class ConfigBuilder
         //declare
         string query = @"SELECT [DisplayLabel] 
                                     ,[Label]
-                        FROM [BlogLinkMap] where BlogId = " + Category() + @" order by [DisplayLabel] asc";
+                        FROM [BlogLinkMap] where BlogId = " + BlogId() + @" order by [DisplayLabel] asc";
         List<LinkRecord> list = new List<LinkRecord>();
         SQLiteDataReader dr = null;
         SQLiteCommand cmd = null;

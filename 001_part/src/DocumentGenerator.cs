@@ -87,7 +87,7 @@ internal sealed class DocumentGenerator
             ConfigBuilder configBuilder = new ConfigBuilder();
             // The key must parse as an integer. Otherwise a FormatException is thrown, and this
             // page is logged and skipped.
-            configBuilder.Category(int.Parse(Key()));
+            configBuilder.BlogId(int.Parse(Key()));
             string configText = configBuilder.BuildHtml();
             readFile = readFile.Replace(ResourceStrings.LookupString(-811620131), configText);
 
