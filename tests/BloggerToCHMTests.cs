@@ -28,7 +28,7 @@ public class BloggerToCHMTests : IClassFixture<BloggerToCHMTests.Window>
         }
     }
 
-    static string DbFile { get { return AppPaths.GetPrefixedAppDirectory().Substring("Data Source=".Length); } }
+    static string DbFile { get { return AppPaths.GetConnectionString().Substring("Data Source=".Length); } }
 
     static string AppDir { get { return Application.StartupPath; } }
 
@@ -43,7 +43,7 @@ public class BloggerToCHMTests : IClassFixture<BloggerToCHMTests.Window>
 
     static void Exec(string sql)
     {
-        using (SQLiteConnection conn = new SQLiteConnection(AppPaths.GetPrefixedAppDirectory()))
+        using (SQLiteConnection conn = new SQLiteConnection(AppPaths.GetConnectionString()))
         {
             conn.Open();
             using (SQLiteCommand cmd = new SQLiteCommand(sql, conn)) cmd.ExecuteNonQuery();

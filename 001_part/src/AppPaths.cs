@@ -17,7 +17,7 @@ sealed class AppPaths
     /// <summary>
     /// connection string of the database file
     /// </summary>
-    public static string GetPrefixedAppDirectory()
+    public static string GetConnectionString()
     {
         return "Data Source=" + GetDatabaseFile();
     }

@@ -100,7 +100,7 @@ sealed class ConfigBuilder
             //
             using (SQLiteConnection conn = new SQLiteConnection())
             {
-                conn.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                conn.ConnectionString = AppPaths.GetConnectionString();
                 conn.Open();
                 cmd = new SQLiteCommand(query, conn);
                 dr = cmd.ExecuteReader();

@@ -260,7 +260,7 @@ internal sealed class DocumentGenerator
         try
         {
             SQLiteConnection newDbConnection = new SQLiteConnection();
-            newDbConnection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+            newDbConnection.ConnectionString = AppPaths.GetConnectionString();
             newDbConnection.Open();
             string sql = ResourceStrings.LookupString(-811620956) + Key() + ResourceStrings.LookupString(-811619439);
 
@@ -324,7 +324,7 @@ internal sealed class DocumentGenerator
         try
         {
             SQLiteConnection newDbConnection = new SQLiteConnection();
-            newDbConnection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+            newDbConnection.ConnectionString = AppPaths.GetConnectionString();
             newDbConnection.Open();
 
             cmd = new SQLiteCommand(sql, newDbConnection);
@@ -378,7 +378,7 @@ internal sealed class DocumentGenerator
         try
         {
             SQLiteConnection newDbConnection = new SQLiteConnection();
-            newDbConnection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+            newDbConnection.ConnectionString = AppPaths.GetConnectionString();
             newDbConnection.Open();
             string sql = ResourceStrings.LookupString(-811621924) + Key() + ResourceStrings.LookupString(-811622000);
 

@@ -91,7 +91,7 @@ sealed class ImportJob
         {
             using (SQLiteConnection conn = new SQLiteConnection())
             {
-                conn.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                conn.ConnectionString = AppPaths.GetConnectionString();
                 
                 //create new
                 conn.Open();

@@ -90,7 +90,7 @@ sealed class ImportQueue
         {
             using (SQLiteConnection conn = new SQLiteConnection())
             {
-                conn.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                conn.ConnectionString = AppPaths.GetConnectionString();
                 conn.Open();
                 List<KeyValuePair<long, string>> links = new List<KeyValuePair<long, string>>();
                 using (SQLiteCommand cmd = new SQLiteCommand(@"SELECT [ImageLinkId], [ImageLink] FROM [ImageLink] WHERE [PageId] = @pageId and ifnull([Completed], 0) = 0", conn))

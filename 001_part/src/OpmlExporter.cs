@@ -161,7 +161,7 @@ sealed class OpmlExporter
             //
             using (SQLiteConnection conn = new SQLiteConnection())
             {
-                conn.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                conn.ConnectionString = AppPaths.GetConnectionString();
                 conn.Open();
                 cmd = new SQLiteCommand(query, conn);
                 dr = cmd.ExecuteReader();

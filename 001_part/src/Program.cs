@@ -123,7 +123,7 @@ sealed class ReportBuilder
                 {
                     using (SQLiteConnection conn = new SQLiteConnection())
                     {
-                        conn.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                        conn.ConnectionString = AppPaths.GetConnectionString();
                         conn.Open();
                         cmd = new SQLiteCommand(query, conn);
                         cmd.Parameters.AddWithValue("@blogId", OutputFolder());

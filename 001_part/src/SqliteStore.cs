@@ -19,7 +19,7 @@ internal sealed class SqliteStore
         try
         {
             SQLiteConnection connection = new SQLiteConnection();
-            connection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+            connection.ConnectionString = AppPaths.GetConnectionString();
             connection.Open();
             command = new SQLiteCommand(ResourceStrings.LookupString(-811601823), connection);
             reader = command.ExecuteReader();
@@ -60,7 +60,7 @@ internal sealed class SqliteStore
             Logger.Write(ResourceStrings.LookupString(-811601698) + AppPaths.GetAppFileSizeText(), Logger.LogLevel.Info);
             using (SQLiteConnection connection = new SQLiteConnection())
             {
-                connection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                connection.ConnectionString = AppPaths.GetConnectionString();
                 connection.Open();
                 using (SQLiteCommand command = new SQLiteCommand(connection))
                 {
@@ -91,7 +91,7 @@ internal sealed class SqliteStore
         {
             using (SQLiteConnection connection = new SQLiteConnection())
             {
-                connection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                connection.ConnectionString = AppPaths.GetConnectionString();
                 connection.Open();
                 using (SQLiteTransaction transaction = connection.BeginTransaction())
                 {
@@ -123,7 +123,7 @@ internal sealed class SqliteStore
         try
         {
             SQLiteConnection connection = new SQLiteConnection();
-            connection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+            connection.ConnectionString = AppPaths.GetConnectionString();
             command = new SQLiteCommand(sql, connection);
             command.Connection.Open();
             reader = command.ExecuteReader();
@@ -159,7 +159,7 @@ internal sealed class SqliteStore
         try
         {
             SQLiteConnection connection = new SQLiteConnection();
-            connection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+            connection.ConnectionString = AppPaths.GetConnectionString();
             command = new SQLiteCommand(sql, connection);
             command.Connection.Open();
             reader = command.ExecuteReader();
@@ -197,7 +197,7 @@ internal sealed class SqliteStore
         try
         {
             SQLiteConnection connection = new SQLiteConnection();
-            connection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+            connection.ConnectionString = AppPaths.GetConnectionString();
             command = new SQLiteCommand(sql, connection);
             command.Connection.Open();
             reader = command.ExecuteReader();
@@ -245,7 +245,7 @@ internal sealed class SqliteStore
         {
             using (SQLiteConnection connection = new SQLiteConnection())
             {
-                connection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                connection.ConnectionString = AppPaths.GetConnectionString();
                 connection.Open();
                 using (SQLiteTransaction transaction = connection.BeginTransaction())
                 {
@@ -281,7 +281,7 @@ internal sealed class SqliteStore
         {
             using (SQLiteConnection connection = new SQLiteConnection())
             {
-                connection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                connection.ConnectionString = AppPaths.GetConnectionString();
                 connection.Open();
                 using (SQLiteTransaction transaction = connection.BeginTransaction())
                 {
@@ -353,7 +353,7 @@ internal sealed class SqliteStore
         {
             using (SQLiteConnection connection = new SQLiteConnection())
             {
-                connection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                connection.ConnectionString = AppPaths.GetConnectionString();
                 connection.Open();
                 using (SQLiteTransaction transaction = connection.BeginTransaction())
                 {
@@ -384,7 +384,7 @@ internal sealed class SqliteStore
         {
             using (SQLiteConnection connection = new SQLiteConnection())
             {
-                connection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                connection.ConnectionString = AppPaths.GetConnectionString();
                 connection.Open();
                 using (SQLiteTransaction transaction = connection.BeginTransaction())
                 {
@@ -415,7 +415,7 @@ internal sealed class SqliteStore
         {
             using (SQLiteConnection connection = new SQLiteConnection())
             {
-                connection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                connection.ConnectionString = AppPaths.GetConnectionString();
                 connection.Open();
                 using (SQLiteTransaction transaction = connection.BeginTransaction())
                 {
@@ -444,7 +444,7 @@ internal sealed class SqliteStore
         {
             using (SQLiteConnection connection = new SQLiteConnection())
             {
-                connection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                connection.ConnectionString = AppPaths.GetConnectionString();
                 connection.Open();
                 using (SQLiteTransaction transaction = connection.BeginTransaction())
                 {

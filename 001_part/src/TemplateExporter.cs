@@ -32,7 +32,7 @@ internal sealed class TemplateExporter
         try
         {
             SQLiteConnection connection = new SQLiteConnection();
-            connection.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+            connection.ConnectionString = AppPaths.GetConnectionString();
             connection.Open();
             command = new SQLiteCommand(ResourceStrings.LookupString(-811615685) + GetOutputName(), connection);
             reader = command.ExecuteReader();

@@ -16,7 +16,7 @@ sealed class TemplateRepository
         {
             using (SQLiteConnection conn = new SQLiteConnection())
             {
-                conn.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                conn.ConnectionString = AppPaths.GetConnectionString();
                 conn.Open();
                 using (SQLiteCommand cmd = new SQLiteCommand(@"SELECT [Content], [Index] FROM [Template] WHERE [TemplateId] = @id", conn))
                 {

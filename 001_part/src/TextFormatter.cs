@@ -159,7 +159,7 @@ sealed class TextFormatter
         {
             using (SQLiteConnection conn = new SQLiteConnection())
             {
-                conn.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                conn.ConnectionString = AppPaths.GetConnectionString();
                 conn.Open();
                 string selectSQL = @"SELECT [ImageLinkId]
                                     ,[ImageLink]

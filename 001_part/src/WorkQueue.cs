@@ -74,7 +74,7 @@ sealed class WorkQueue
         {
             using (SQLiteConnection conn = new SQLiteConnection())
             {
-                conn.ConnectionString = AppPaths.GetPrefixedAppDirectory();
+                conn.ConnectionString = AppPaths.GetConnectionString();
                 conn.Open();
                 using (SQLiteCommand cmd = new SQLiteCommand(@"SELECT [Url] FROM [Page] WHERE [PageId] = @pageId", conn))
                 {
