@@ -5,7 +5,7 @@ internal sealed class FeedImporter
 {
     private int position;
     private string url;
-    private string template;
+    private string feedUrl;
     private string outputFolder;
 
     public int GetPosition()
@@ -28,14 +28,14 @@ internal sealed class FeedImporter
         this.url = url;
     }
 
-    public string GetTemplate()
+    public string GetFeedUrl()
     {
-        return template;
+        return feedUrl;
     }
 
-    public void SetTemplate(string template)
+    public void SetFeedUrl(string feedUrl)
     {
-        this.template = template;
+        this.feedUrl = feedUrl;
     }
 
     public string GetOutputFolder()
@@ -55,11 +55,11 @@ internal sealed class FeedImporter
             Logger.Write(ResourceStrings.LookupString(-811616119) + GetUrl(), Logger.LogLevel.Info);
 
             RequestContext request = new RequestContext();
-            request.SetAddress(GetTemplate());
+            request.SetAddress(GetFeedUrl());
             string content = request.Fetch(string.Empty).ToString();
             if (content == string.Empty)
             {
-                Logger.Write(ResourceStrings.LookupString(-811600448) + GetTemplate() + ResourceStrings.LookupString(-811600502), Logger.LogLevel.Error);
+                Logger.Write(ResourceStrings.LookupString(-811600448) + GetFeedUrl() + ResourceStrings.LookupString(-811600502), Logger.LogLevel.Error);
                 return false;
             }
 
@@ -71,7 +71,7 @@ internal sealed class FeedImporter
             }
             if (feed.channel == null)
             {
-                Logger.Write(ResourceStrings.LookupString(-811616097) + GetTemplate() + ResourceStrings.LookupString(-811600502), Logger.LogLevel.Error);
+                Logger.Write(ResourceStrings.LookupString(-811616097) + GetFeedUrl() + ResourceStrings.LookupString(-811600502), Logger.LogLevel.Error);
                 return false;
             }
             if (feed.channel.item == null)
@@ -95,7 +95,7 @@ internal sealed class FeedImporter
             }
             else
             {
-                Logger.Write(ResourceStrings.LookupString(-811615479) + GetTemplate() + ResourceStrings.LookupString(-811600502), Logger.LogLevel.Error);
+                Logger.Write(ResourceStrings.LookupString(-811615479) + GetFeedUrl() + ResourceStrings.LookupString(-811600502), Logger.LogLevel.Error);
             }
 
             string published = PersianDates.ToPersianDateText(item.pubDate);

@@ -127,7 +127,7 @@ sealed class WorkQueue
             FeedImporter importer = new FeedImporter();
             importer.SetPosition(position);
             importer.SetUrl(address);
-            importer.SetTemplate(address + "/feeds/posts/default?alt=rss&start-index=" + position + "&max-results=1");
+            importer.SetFeedUrl(address + "/feeds/posts/default?alt=rss&start-index=" + position + "&max-results=1");
             importer.SetOutputFolder(pageId);
             object result = threadPool.QueueWorkItem(importer.Import, null).GetResult();
             if (!(result is bool) || !(bool)result) { break; }
