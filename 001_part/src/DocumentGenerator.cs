@@ -76,12 +76,12 @@ internal sealed class DocumentGenerator
     //=====================================================
     #endregion
 
-    private void ParseFile_TOC_TOCPosts_TOC(string createdTOCPostPage, string cachedCSSDir)
+    private void ParseFile_TOC_TOCPosts_TOC(string templateFolder, string outputFolder)
     {
         try
         {
             string entriesTable = BuildEntriesTable(false);
-            string readFile = File.ReadAllText(createdTOCPostPage + ResourceStrings.LookupString(-811620306));
+            string readFile = File.ReadAllText(templateFolder + ResourceStrings.LookupString(-811620306));
             readFile = readFile.Replace(ResourceStrings.LookupString(-811620148), entriesTable);
 
             ConfigBuilder configBuilder = new ConfigBuilder();
@@ -91,7 +91,7 @@ internal sealed class DocumentGenerator
             string configText = configBuilder.BuildHtml();
             readFile = readFile.Replace(ResourceStrings.LookupString(-811620131), configText);
 
-            File.WriteAllText(cachedCSSDir + ResourceStrings.LookupString(-811620127), FileUtil.TrimWhitespace(readFile), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
+            File.WriteAllText(outputFolder + ResourceStrings.LookupString(-811620127), FileUtil.TrimWhitespace(readFile), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
             Thread.Sleep(1);
         }
         catch (Exception ex)
@@ -103,15 +103,15 @@ internal sealed class DocumentGenerator
     /// <summary>
     /// Same pattern as the primary page, but with the secondary entries and no config substitution.
     /// </summary>
-    private void ParseFile_TOC_TOCPosts_TOCPosts(string createdTOCPostPage, string cachedCSSDir)
+    private void ParseFile_TOC_TOCPosts_TOCPosts(string templateFolder, string outputFolder)
     {
         try
         {
             string entriesTable = BuildEntriesTable(true);
-            string readFile = File.ReadAllText(createdTOCPostPage + ResourceStrings.LookupString(-811620215));
+            string readFile = File.ReadAllText(templateFolder + ResourceStrings.LookupString(-811620215));
             readFile = readFile.Replace(ResourceStrings.LookupString(-811620148), entriesTable);
 
-            File.WriteAllText(cachedCSSDir + ResourceStrings.LookupString(-811620184), FileUtil.TrimWhitespace(readFile), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
+            File.WriteAllText(outputFolder + ResourceStrings.LookupString(-811620184), FileUtil.TrimWhitespace(readFile), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
             Thread.Sleep(1);
         }
         catch (Exception ex)
@@ -120,11 +120,11 @@ internal sealed class DocumentGenerator
         }
     }
 
-    private static void ParseFile_TOC_MainPage_Common(string cachedCSSDir)
+    private static void ParseFile_TOC_MainPage_Common(string outputFolder)
     {
         try
         {
-            File.WriteAllText(cachedCSSDir + ResourceStrings.LookupString(-811620175), FileUtil.TrimWhitespace(ProjectRunner.BuildHeader()), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
+            File.WriteAllText(outputFolder + ResourceStrings.LookupString(-811620175), FileUtil.TrimWhitespace(ProjectRunner.BuildHeader()), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
             Thread.Sleep(1);
         }
         catch (Exception ex)
@@ -137,7 +137,7 @@ internal sealed class DocumentGenerator
     /// Writes the icon only when bytes are returned. A null result leaves any earlier icon file in
     /// place.
     /// </summary>
-    private void ParseFile_TOC_MainPage_CommonIcon(string cachedCSSDir)
+    private void ParseFile_TOC_MainPage_CommonIcon(string outputFolder)
     {
         try
         {
@@ -145,7 +145,7 @@ internal sealed class DocumentGenerator
 
             if (pngIconBytes != null)
             {
-                File.WriteAllBytes(cachedCSSDir + ResourceStrings.LookupString(-811619520), pngIconBytes);
+                File.WriteAllBytes(outputFolder + ResourceStrings.LookupString(-811619520), pngIconBytes);
                 Thread.Sleep(1);
             }
         }
@@ -210,7 +210,7 @@ internal sealed class DocumentGenerator
                        .Replace(ResourceStrings.LookupString(-811621117), linksTable)
                        .Replace(ResourceStrings.LookupString(-811620148), recordsTable);
 
-            string createdTOCPostPage = CreatePostTOCPage(currentLocation, html);
+            string outputFolder = CreatePostTOCPage(currentLocation, html);
 
             Logger.Write(ResourceStrings.LookupString(-811621089), Logger.LogLevel.Information);
             Thread.Sleep(1);
@@ -222,18 +222,17 @@ internal sealed class DocumentGenerator
 
             Logger.Write(ResourceStrings.LookupString(-811620920), Logger.LogLevel.Information);
             Thread.Sleep(1);
-            // The argument order is swapped relative to the parameter names. Templates are read
-            // from the application folder and pages are written to the blog folder.
-            ParseFile_TOC_TOCPosts_TOC(currentLocation, createdTOCPostPage);
-            ParseFile_TOC_TOCPosts_TOCPosts(currentLocation, createdTOCPostPage);
+            // Templates are read from the application folder; pages are written to the blog folder.
+            ParseFile_TOC_TOCPosts_TOC(currentLocation, outputFolder);
+            ParseFile_TOC_TOCPosts_TOCPosts(currentLocation, outputFolder);
 
             Logger.Write(ResourceStrings.LookupString(-811620888), Logger.LogLevel.Information);
             Thread.Sleep(1);
-            ParseFile_TOC_MainPage_Common(createdTOCPostPage);
+            ParseFile_TOC_MainPage_Common(outputFolder);
 
             Logger.Write(ResourceStrings.LookupString(-811620981), Logger.LogLevel.Information);
             Thread.Sleep(1);
-            ParseFile_TOC_MainPage_CommonIcon(createdTOCPostPage);
+            ParseFile_TOC_MainPage_CommonIcon(outputFolder);
 
             Logger.Write(ResourceStrings.LookupString(-811620974), Logger.LogLevel.Information);
             Thread.Sleep(1);
@@ -541,12 +540,12 @@ internal sealed class DocumentGenerator
     /// </summary>
     private string CreatePostTOCPage(string currentLocation, string html)
     {
-        string createdTOCPostPage = currentLocation + ResourceStrings.LookupString(-811603015) + Key();
-        Directory.CreateDirectory(createdTOCPostPage);
-        File.WriteAllText(createdTOCPostPage + ResourceStrings.LookupString(-811623087), FileUtil.TrimWhitespace(html), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
+        string outputFolder = currentLocation + ResourceStrings.LookupString(-811603015) + Key();
+        Directory.CreateDirectory(outputFolder);
+        File.WriteAllText(outputFolder + ResourceStrings.LookupString(-811623087), FileUtil.TrimWhitespace(html), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
         Thread.Sleep(1);
-        FileUtil.PrepareFolder(createdTOCPostPage);
-        return createdTOCPostPage;
+        FileUtil.PrepareFolder(outputFolder);
+        return outputFolder;
     }
 
     public struct LinkEntry

@@ -23,9 +23,9 @@ internal sealed class ProjectRunner
         return this.cv_CurrentBlogSubDir;
     }
 
-    public void Tag(string returnData)
+    public void Tag(string subDir)
     {
-        this.cv_CurrentBlogSubDir = returnData;
+        this.cv_CurrentBlogSubDir = subDir;
     }
 
     public void Execute()
@@ -267,8 +267,8 @@ internal sealed class ProjectRunner
             string requestTimeTaken = SqliteStore.QueryScalar(ResourceStrings.LookupString(-811603265) + Tag());
             string hhcTag = strHHCText.Replace(ResourceStrings.LookupString(-811607739), requestTimeTaken).Replace(ResourceStrings.LookupString(-811607728), Tag());
 
-            string cachedCSSDir = cv_ApplicationLocation + ResourceStrings.LookupString(-811603015) + Tag();
-            File.WriteAllText(cachedCSSDir + ResourceStrings.LookupString(-811607698), FileUtil.TrimWhitespace(hhcTag), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
+            string blogLocation = cv_ApplicationLocation + ResourceStrings.LookupString(-811603015) + Tag();
+            File.WriteAllText(blogLocation + ResourceStrings.LookupString(-811607698), FileUtil.TrimWhitespace(hhcTag), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
             // This short sleep follows every file write in both classes. Keep it consistent if you
             // change these writes.
             System.Threading.Thread.Sleep(1);
@@ -298,16 +298,16 @@ internal sealed class ProjectRunner
 
             foreach (DocumentGenerator.LinkEntry linksData in queryResultLinks)
             {
-                string LI2 = ResourceStrings.LookupString(-811603019) + FileUtil.ComputeHash(ResourceStrings.LookupString(-811603389) + linksData.Name) + ResourceStrings.LookupString(-811603573);
-                hhkFileData += String.Format(ResourceStrings.LookupString(-811607862), FileUtil.ToFileName(linksData.Name), LI2);
+                string pageName = ResourceStrings.LookupString(-811603019) + FileUtil.ComputeHash(ResourceStrings.LookupString(-811603389) + linksData.Name) + ResourceStrings.LookupString(-811603573);
+                hhkFileData += String.Format(ResourceStrings.LookupString(-811607862), FileUtil.ToFileName(linksData.Name), pageName);
             }
 
             string tablehtml = hhkFileContent1 + hhkFileData + hhkFileContent2;
 
             queryResultLinks.Clear();
 
-            string cachedCSSDir = cv_ApplicationLocation + ResourceStrings.LookupString(-811603015) + Tag();
-            File.WriteAllText(cachedCSSDir + ResourceStrings.LookupString(-811607186), FileUtil.TrimWhitespace(tablehtml), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
+            string blogLocation = cv_ApplicationLocation + ResourceStrings.LookupString(-811603015) + Tag();
+            File.WriteAllText(blogLocation + ResourceStrings.LookupString(-811607186), FileUtil.TrimWhitespace(tablehtml), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
             System.Threading.Thread.Sleep(1);
             Logger.Write(ResourceStrings.LookupString(-811607171), Logger.LogLevel.Information);
         }
@@ -416,8 +416,8 @@ internal sealed class ProjectRunner
             string tocPostGenerated = tocHTML1 + tocBody + tocHTML2;
             queryResultLinks.Clear();
 
-            string cachedCSSDir = cv_ApplicationLocation + ResourceStrings.LookupString(-811603015) + Tag();
-            File.WriteAllText(cachedCSSDir + ResourceStrings.LookupString(-811609522), FileUtil.TrimWhitespace(tocPostGenerated), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
+            string blogLocation = cv_ApplicationLocation + ResourceStrings.LookupString(-811603015) + Tag();
+            File.WriteAllText(blogLocation + ResourceStrings.LookupString(-811609522), FileUtil.TrimWhitespace(tocPostGenerated), Encoding.GetEncoding(ResourceStrings.LookupString(-811603303)));
             System.Threading.Thread.Sleep(1);
             Logger.Write(ResourceStrings.LookupString(-811609505), Logger.LogLevel.Information);
         }
