@@ -63,7 +63,7 @@ sealed class OpmlExporter
 
 
             //
-            opmlOutline obj = new opmlOutline();
+            opmlOutline categoryOutline = new opmlOutline();
             opml.body = new List<opmlOutline>();
 
 
@@ -77,45 +77,44 @@ sealed class OpmlExporter
 
 
                     //
-                    if (!string.IsNullOrEmpty(obj.text))
+                    if (!string.IsNullOrEmpty(categoryOutline.text))
                     {
-                        // obj starts with null text, so the first category change adds no blank
-                        // outline.
-                        opml.body.Add(obj);
+                        // categoryOutline starts with null text, so the first category change adds
+                        // no blank outline.
+                        opml.body.Add(categoryOutline);
                     }
 
                     //new one
-                    opmlOutline obj1 = new opmlOutline();
-                    obj1.text = item.Category;
-                    obj1.outline = new List<opmlOutlineOutline>();
-                    obj = obj1;
+                    categoryOutline = new opmlOutline();
+                    categoryOutline.text = item.Category;
+                    categoryOutline.outline = new List<opmlOutlineOutline>();
                     strCatName = item.Category;
                 }
 
                 //
                 //
-                opmlOutlineOutline obj2 = new opmlOutlineOutline();
-                obj2.text = item.Title;
-                obj2.title = item.Title;
-                obj2.htmlUrl = item.Url;
-                obj2.xmlUrl = string.Format(@"http://{0}", item.Url);
-                obj2.type = "link";
-                obj2.description = item.Title;
+                opmlOutlineOutline linkOutline = new opmlOutlineOutline();
+                linkOutline.text = item.Title;
+                linkOutline.title = item.Title;
+                linkOutline.htmlUrl = item.Url;
+                linkOutline.xmlUrl = string.Format(@"http://{0}", item.Url);
+                linkOutline.type = "link";
+                linkOutline.description = item.Title;
 
                 //
-                if (obj.outline != null)
+                if (categoryOutline.outline != null)
                 {
-                    obj.outline.Add(obj2);
+                    categoryOutline.outline.Add(linkOutline);
                 }
             }
 
 
             //the last category
-            if (obj.outline != null
-                && obj.outline.Count > 0
+            if (categoryOutline.outline != null
+                && categoryOutline.outline.Count > 0
                 )
             {
-                opml.body.Add(obj);
+                opml.body.Add(categoryOutline);
             }
 
             //
