@@ -73,10 +73,10 @@ sealed class TextFormatter
                 if (imgLink.ToLower().Contains(oTermEntry.Term))
                 {
                     //look up the replacement
-                    string url = @"SELECT [Base64] FROM [ImageLink] WHERE [ImageLink] = '" + imgLink.Replace("'", "''") + "'";
+                    string query = @"SELECT [Base64] FROM [ImageLink] WHERE [ImageLink] = '" + imgLink.Replace("'", "''") + "'";
                     // An empty result means no stored value for this link, and the page is left as
                     // it is.
-                    string retUrl = SqliteStore.QueryScalar(url);
+                    string retUrl = SqliteStore.QueryScalar(query);
 
                     if (retUrl != string.Empty)
                     {
@@ -118,15 +118,15 @@ sealed class TextFormatter
         {
             if (m.Groups != null)
             {
-                string m1 = m.Groups[1].Value;
+                string src = m.Groups[1].Value;
                 TermMatch oTermMatch = new TermMatch();
 
                 //must has http://
-                Match match = regHrefValue.Match(m1);
+                Match match = regHrefValue.Match(src);
                 oTermMatch.Key = match.Success ? match.Groups != null ? match.Value : string.Empty : string.Empty;
 
                 //remove wxh
-                string newValue = TextFormatter.regHashTag.Replace(m1, string.Empty);
+                string newValue = TextFormatter.regHashTag.Replace(src, string.Empty);
                 // Label is the full src with regHashTag matches removed.
                 oTermMatch.Label = newValue;
 
