@@ -18,7 +18,7 @@ public sealed class DateUtil
     /// Persian and Arabic letters, diacritics, Arabic punctuation, tatweel and the zero-width
     /// non-joiner. Any of these keeps a run Persian, so a ZWNJ inside a word does not split it.
     /// </summary>
-    private static readonly char[] CharList = new[] 
+    private static readonly char[] PersianChars = new[] 
  {
       'ض' ,
       'ص' ,
@@ -289,7 +289,7 @@ public sealed class DateUtil
     /// <returns></returns>
     private static bool IsPersian(char ch)
     {
-        return Array.IndexOf(CharList, ch) != -1;
+        return Array.IndexOf(PersianChars, ch) != -1;
     }
 
 }
