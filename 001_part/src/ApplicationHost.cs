@@ -1022,9 +1022,9 @@ public sealed class ApplicationHost : Form
         {
             if (item.Checked)
             {
-                string blogHash = item.Tag.ToString();
+                string blogId = item.Tag.ToString();
                 DocumentGenerator generator = new DocumentGenerator();
-                generator.Key(blogHash);
+                generator.Key(blogId);
                 generator.Run(true);
             }
         }
@@ -1034,18 +1034,18 @@ public sealed class ApplicationHost : Form
     {
         if (tRegTreeView.SelectedItems.Count > 0)
         {
-            string blogHash = tRegTreeView.SelectedItems[0].Tag.ToString();
+            string blogId = tRegTreeView.SelectedItems[0].Tag.ToString();
             DocumentGenerator generator = new DocumentGenerator();
-            generator.Key(blogHash);
+            generator.Key(blogId);
             generator.Run(true);
         }
     }
 
-    private void deleteBlog(string hashid)
+    private void deleteBlog(string id)
     {
         int blogId;
         // The Tag must parse as an int. Otherwise nothing is deleted and nothing is logged.
-        if (!int.TryParse(hashid, out blogId))
+        if (!int.TryParse(id, out blogId))
         {
             return;
         }
@@ -1144,10 +1144,10 @@ public sealed class ApplicationHost : Form
     {
         if (tRegTreeView.SelectedItems.Count > 0)
         {
-            string blogHash = tRegTreeView.SelectedItems[0].Tag.ToString();
+            string blogId = tRegTreeView.SelectedItems[0].Tag.ToString();
             // int.Parse throws on a non-numeric Tag, unlike the TryParse used by deleteBlog and
             // clearEntries.
-            openEntryEditor(true, int.Parse(blogHash));
+            openEntryEditor(true, int.Parse(blogId));
         }
     }
 
@@ -1156,11 +1156,11 @@ public sealed class ApplicationHost : Form
         editSelectedBlog();
     }
 
-    private void clearEntries(string hashid)
+    private void clearEntries(string id)
     {
         int blogId;
         // Same id rule as deleteBlog: a non-numeric Tag is ignored without any message.
-        if (!int.TryParse(hashid, out blogId))
+        if (!int.TryParse(id, out blogId))
         {
             return;
         }
@@ -1352,28 +1352,28 @@ public sealed class ApplicationHost : Form
     {
         if (tRegTreeView.SelectedItems.Count > 0)
         {
-            string blogHash = tRegTreeView.SelectedItems[0].Tag.ToString();
-            List<string> hashList = new List<string>();
-            hashList.Add(blogHash);
-            ConversionQueue.Add(hashList);
+            string blogId = tRegTreeView.SelectedItems[0].Tag.ToString();
+            List<string> blogIds = new List<string>();
+            blogIds.Add(blogId);
+            ConversionQueue.Add(blogIds);
             ConversionQueue.Start();
         }
     }
 
     private void convertCheckedBlogs_Click(object sender, EventArgs e)
     {
-        List<String> hashIDs = new List<String>();
+        List<String> blogIds = new List<String>();
         foreach (ListViewItem item in tRegTreeView.Items)
         {
             if (item.Checked)
             {
-                hashIDs.Add(item.Tag.ToString());
+                blogIds.Add(item.Tag.ToString());
             }
         }
 
         // Called even when nothing is checked; the queue then gets an empty list and is still
         // started.
-        ConversionQueue.Add(hashIDs);
+        ConversionQueue.Add(blogIds);
         ConversionQueue.Start();
     }
 
@@ -1402,14 +1402,14 @@ public sealed class ApplicationHost : Form
     /// Adds the blog to WorkQueue and processes it first, then adds it to ImportQueue unselected.
     /// mnuQueueSelected uses only ImportQueue, with IsSelected true.
     /// </summary>
-    static void queueBlogImport(string blogHash)
+    static void queueBlogImport(string blogId)
     {
         List<String> pageIds = new List<String>();
-        pageIds.Add(blogHash);
+        pageIds.Add(blogId);
         WorkQueue.AddItems(pageIds);
         WorkQueue.Process();
         List<ImportQueue.QueuedItem> newItem = new List<ImportQueue.QueuedItem>();
-        newItem.Add(new ImportQueue.QueuedItem { PageId = blogHash, IsSelected = false });
+        newItem.Add(new ImportQueue.QueuedItem { PageId = blogId, IsSelected = false });
         ImportQueue.AddItems(newItem);
         ImportQueue.Process();
     }
@@ -1426,8 +1426,8 @@ public sealed class ApplicationHost : Form
     {
         if (tRegTreeView.SelectedItems.Count > 0)
         {
-            string blogHash = tRegTreeView.SelectedItems[0].Tag.ToString();
-            queueBlogImport(blogHash);
+            string blogId = tRegTreeView.SelectedItems[0].Tag.ToString();
+            queueBlogImport(blogId);
         }
     }
 
@@ -1446,11 +1446,11 @@ public sealed class ApplicationHost : Form
     {
         if (tRegTreeView.SelectedItems.Count > 0)
         {
-            string blogHash = tRegTreeView.SelectedItems[0].Tag.ToString();
-            // The appended part is a format string with blogHash as argument 0, so it names the
+            string blogId = tRegTreeView.SelectedItems[0].Tag.ToString();
+            // The appended part is a format string with blogId as argument 0, so it names the
             // file after the blog; the folder is added after formatting.
-            string folder = Path.GetDirectoryName(Application.ExecutablePath) + ResourceStrings.LookupString(-811603015) + blogHash;
-            string outputFile = folder + string.Format(ResourceStrings.LookupString(-811606375), blogHash);
+            string folder = Path.GetDirectoryName(Application.ExecutablePath) + ResourceStrings.LookupString(-811603015) + blogId;
+            string outputFile = folder + string.Format(ResourceStrings.LookupString(-811606375), blogId);
             if (!File.Exists(outputFile))
             {
                 // A missing output file is only logged as a warning.
@@ -1509,9 +1509,9 @@ public sealed class ApplicationHost : Form
     {
         if (tRegTreeView.SelectedItems.Count > 0)
         {
-            string blogHash = tRegTreeView.SelectedItems[0].Tag.ToString();
+            string blogId = tRegTreeView.SelectedItems[0].Tag.ToString();
             List<ImportQueue.QueuedItem> newItem = new List<ImportQueue.QueuedItem>();
-            newItem.Add(new ImportQueue.QueuedItem { PageId = blogHash, IsSelected = true });
+            newItem.Add(new ImportQueue.QueuedItem { PageId = blogId, IsSelected = true });
             ImportQueue.AddItems(newItem);
             ImportQueue.Process();
         }
