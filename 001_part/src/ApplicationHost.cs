@@ -1244,7 +1244,7 @@ public sealed class ApplicationHost : Form
         ApplicationHost_Resize(this, EventArgs.Empty);
         Application.DoEvents();
 
-        ProjectRunner.FindInterpreter();
+        ProjectRunner.FindHelpCompilerFolder();
         Application.DoEvents();
 
         StatusHolder.Load();

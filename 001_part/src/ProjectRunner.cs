@@ -52,7 +52,7 @@ internal sealed class ProjectRunner
     /// the registry value first and falls back to the working folder. Callers treat an empty string
     /// as meaning the compiler is missing.
     /// </summary>
-    public static string FindInterpreter()
+    public static string FindHelpCompilerFolder()
     {
         try
         {
@@ -105,7 +105,7 @@ internal sealed class ProjectRunner
             Logger.Write(ResourceStrings.LookupString(-811606522), Logger.LogLevel.Status);
 
             string blogLocation = cv_ApplicationLocation + ResourceStrings.LookupString(-811603015) + Tag();
-            string htmlHelpDir = FindInterpreter();
+            string htmlHelpDir = FindHelpCompilerFolder();
 
             // With no compiler found, this returns before the cleanup and open steps, so the
             // generated sources stay on disk.
