@@ -3,7 +3,7 @@ using System.IO;
 
 sealed class StatusHolder
 {
-    private static String status;
+    private static String configFile;
 
     /// <summary>
     /// Reads where the program's settings file is and logs it; a missing file is logged as an
@@ -11,14 +11,14 @@ sealed class StatusHolder
     /// </summary>
     public static void Load()
     {
-        status = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-        if (File.Exists(status))
+        configFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+        if (File.Exists(configFile))
         {
-            Logger.WriteLog("Settings: " + status, Logger.LogLevel.Normal);
+            Logger.WriteLog("Settings: " + configFile, Logger.LogLevel.Normal);
         }
         else
         {
-            Logger.WriteLog("Settings file missing: " + status, Logger.LogLevel.ErorrCore);
+            Logger.WriteLog("Settings file missing: " + configFile, Logger.LogLevel.ErorrCore);
         }
     }
 }
