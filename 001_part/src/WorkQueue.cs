@@ -13,7 +13,7 @@ sealed class WorkQueue
 
     private static Amib.Threading.SmartThreadPool threadPool;
 
-    private static List<String> names;
+    private static List<String> queuedPageIds;
 
     /// <summary>
     /// Position of the post at which the running blog's import stops; 0 while it goes on.
@@ -28,12 +28,12 @@ sealed class WorkQueue
     {
         lock (syncPending.SyncRoot)
         {
-            if (names == null) { names = new List<String>(); }
+            if (queuedPageIds == null) { queuedPageIds = new List<String>(); }
             foreach (String item in items)
             {
-                if (!names.Contains(item))
+                if (!queuedPageIds.Contains(item))
                 {
-                    names.Add(item);
+                    queuedPageIds.Add(item);
                     syncPending.Enqueue(item);
                 }
             }
@@ -108,7 +108,7 @@ sealed class WorkQueue
             ImportBlog(pageId);
             lock (syncPending.SyncRoot)
             {
-                names.Remove(pageId);
+                queuedPageIds.Remove(pageId);
             }
         }
     }
