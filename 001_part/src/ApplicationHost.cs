@@ -1404,9 +1404,9 @@ public sealed class ApplicationHost : Form
     /// </summary>
     static void queueBlogImport(string blogId)
     {
-        List<String> pageIds = new List<String>();
-        pageIds.Add(blogId);
-        WorkQueue.AddItems(pageIds);
+        List<String> blogIds = new List<String>();
+        blogIds.Add(blogId);
+        WorkQueue.AddItems(blogIds);
         WorkQueue.Process();
         List<ImportQueue.QueuedItem> newItem = new List<ImportQueue.QueuedItem>();
         newItem.Add(new ImportQueue.QueuedItem { PageId = blogId, IsSelected = false });
